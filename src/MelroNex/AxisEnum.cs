@@ -1,0 +1,12 @@
+namespace MelroNex
+{
+	public enum AxisEnum
+	{
+		x,
+		xReverse,
+		y,
+		yReverse,
+		z,
+		zReverse
+	}
+}
