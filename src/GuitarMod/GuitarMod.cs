@@ -30,16 +30,14 @@ namespace GuitarMod
             // The player gets the controller's own settings object, so later changes to volume or
             // tracks made through the controller settings are seen here.
             _musicPlayer = new MusicPlayer(_fileManager, _guitarController.Settings);
+            // Settings and tracks load before the menu manager exists, so the sliders and the
+            // current track built in its constructor start from the saved values.
+            _fileManager.LoadSettings(_guitarController.Settings);
+            _musicPlayer.LoadMusicFiles();
             _menuManager = new MenuManager(_guitarController, _musicPlayer, _fileManager, this);
             
             Tick += OnTick;
             KeyDown += OnKeyDown;
-            
-            // Settings load only after the menu manager exists, so the sliders built in its
-            // constructor start from the settings object's values before the saved file is
-            // applied.
-            _fileManager.LoadSettings(_guitarController.Settings);
-            _musicPlayer.LoadMusicFiles();
             
             Screen.ShowSubtitle(Messages.ScriptLoaded, 5000);
         }

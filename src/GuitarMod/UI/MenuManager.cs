@@ -122,7 +122,7 @@ namespace GuitarMod.UI
                 var nextTrackItem = new NativeItem("Next Track", "Select melronex track");
                 // The slider runs from 0 to 100 and maps to a volume between 0 and 1. For example,
                 // a saved volume of 0.75 starts the slider at 75.
-                var volumeSlider = new NativeSliderItem("Volume", 100, (int)(_guitarController.Settings.Volume * 100))
+                var volumeSlider = new NativeSliderItem("Volume", 100, (int)Math.Round(_guitarController.Settings.Volume * 100))
                 {
                     Description = "Adjust music volume (0-100%)"
                 };
@@ -233,9 +233,9 @@ namespace GuitarMod.UI
         {
             try
             {
-                // An offset of X = 0.5 gives (0.5 + 1) * 100 = 150. The cast truncates, so any
-                // part finer than 0.01 is lost on display.
-                var posXSlider = new NativeSliderItem("Position X", 200, (int)((_guitarController.Settings.PositionOffset.X + 1) * 100))
+                // An offset of X = 0.5 gives (0.5 + 1) * 100 = 150. Rounding to the nearest
+                // step keeps a saved 0.05 (stored as 0.04999995) at 105.
+                var posXSlider = new NativeSliderItem("Position X", 200, (int)Math.Round((_guitarController.Settings.PositionOffset.X + 1) * 100))
                 {
                     Description = "Adjust guitar X position"
                 };
@@ -260,7 +260,7 @@ namespace GuitarMod.UI
                     }
                 };
 
-                var posYSlider = new NativeSliderItem("Position Y", 200, (int)((_guitarController.Settings.PositionOffset.Y + 1) * 100))
+                var posYSlider = new NativeSliderItem("Position Y", 200, (int)Math.Round((_guitarController.Settings.PositionOffset.Y + 1) * 100))
                 {
                     Description = "Adjust guitar Y position"
                 };
@@ -283,7 +283,7 @@ namespace GuitarMod.UI
                     }
                 };
 
-                var posZSlider = new NativeSliderItem("Position Z", 200, (int)((_guitarController.Settings.PositionOffset.Z + 1) * 100))
+                var posZSlider = new NativeSliderItem("Position Z", 200, (int)Math.Round((_guitarController.Settings.PositionOffset.Z + 1) * 100))
                 {
                     Description = "Adjust guitar Z position"
                 };

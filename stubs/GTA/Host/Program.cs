@@ -52,6 +52,8 @@ namespace ScriptHost
                 {
                     Console.WriteLine($"unknown command '{line}': {ex.Message}");
                 }
+                // The game goes on: one frame to act on the command's effects, one to draw the result.
+                WorldModel.Tick();
                 WorldModel.Tick();
                 if (WorldModel.DrawnMenu != menu)
                 {
