@@ -94,7 +94,7 @@ namespace UnityEditor
 	}
 
 	/// <summary>Draws nothing: each field is written to drawn as its indent (two spaces a level),
-	/// its path or label, and " [disabled]" inside a disabled group.</summary>
+	/// its label or name, and " [disabled]" inside a disabled group.</summary>
 	public static class EditorGUILayout
 	{
 		public static readonly List<string> drawn = new List<string>();
@@ -104,7 +104,7 @@ namespace UnityEditor
 		public static bool PropertyField(SerializedProperty property, GUIContent label, bool includeChildren = false)
 		{
 			if (property == null) throw new ArgumentNullException(nameof(property));
-			drawn.Add(new string(' ', 2 * EditorGUI.indentLevel) + (label?.text ?? property.propertyPath) + (EditorGUI.disabled ? " [disabled]" : ""));
+			drawn.Add(new string(' ', 2 * EditorGUI.indentLevel) + (label?.text ?? property.name) + (EditorGUI.disabled ? " [disabled]" : ""));
 			return property.isExpanded;
 		}
 	}
