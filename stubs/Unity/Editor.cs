@@ -111,7 +111,7 @@ namespace UnityEditor
 
 	public static class EditorGUI
 	{
-		static readonly Stack<bool> groups = new Stack<bool>();
+		internal static readonly Stack<bool> groups = new Stack<bool>();
 
 		public static int indentLevel;
 
