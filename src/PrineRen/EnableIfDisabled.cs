@@ -6,7 +6,6 @@ using UnityEngine;
 using BepInEx;
 using FistVR;
 
-using BepInEx.Configuration;
 
 namespace PrineRen
 {

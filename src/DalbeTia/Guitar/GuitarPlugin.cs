@@ -4,14 +4,12 @@
  * "guitar" asset bundle from the plugin's own folder.
  */
 using BepInEx;
-using BepInEx.Configuration;
 using BepInEx.Logging;
 using HarmonyLib;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using UnityEngine.AI;
 using UnityEngine;
 using PrineRen;
 namespace DalbeTia.Guitar {
