@@ -12,7 +12,11 @@ namespace LemonUI
     {
         private readonly List<NativeMenu> _menus = new List<NativeMenu>();
 
+        public bool AreAnyVisible => _menus.Exists(m => m.Visible);
+
         public void Add(NativeMenu menu) => _menus.Add(menu);
+
+        public void HideAll() => _menus.ForEach(m => m.Visible = false);
 
         /// <summary>Called each tick: the first open menu takes the waiting input, then the open menus are drawn.</summary>
         public void Process()

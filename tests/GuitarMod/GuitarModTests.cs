@@ -40,6 +40,7 @@ namespace GuitarModTests
                 Assert.Equal("", WorldModel.DrawnMenu);
 
                 host.Key(Keys.F5);
+                host.Menu(Down, Enter);
                 WorldModel.PlayerPed.State = PlayerState.Dead;
                 WorldModel.Tick();
                 WorldModel.Tick();

@@ -26,10 +26,10 @@ namespace GuitarMod.UI
         private readonly FileManager _fileManager;
         private readonly GuitarMod _guitarMod;
         /// <summary>
-        /// Only the main menu's visibility counts, so having just a submenu open reports false
-        /// here.
+        /// Any menu of the pool counts, so a player who leaves a valid state in a submenu has it
+        /// closed too.
         /// </summary>
-        public bool IsMenuOpen => _mainMenu.Visible;
+        public bool IsMenuOpen => _menuPool.AreAnyVisible;
         /// <summary>
         /// This is a relative path, so it resolves against the process working directory.
         /// </summary>
@@ -533,7 +533,7 @@ namespace GuitarMod.UI
         {
             try
             {
-                _mainMenu.Visible = false;
+                _menuPool.HideAll();
             }
             catch (Exception ex)
             {
