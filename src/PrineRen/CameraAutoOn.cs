@@ -74,7 +74,7 @@ namespace PrineRen
 			_currentTimeScale = MinimumTimeScale = MinimumTimeScale + Time.fixedDeltaTime;
 			if (_currentTimeScale > 1)
 			{
-				_currentTimeScale = 1;
+				_currentTimeScale = MinimumTimeScale = 1;
 			}
 			
 			RotateOverTimeComponent.angularVelocity.y = 1f / MinimumTimeScale * (1 - _currentTimeScale);
