@@ -51,6 +51,8 @@ namespace Guitar
             // Lines gets a 20-pixel margin on every side: the 868 by 230 designer box gives a
             // staff area of 828 by 190 starting at (20, 20).
             int border = 20;
+            // Auto-scaling inside InitializeComponent resizes the form before Lines exists.
+            if (Lines == null) return;
             if (LinesBitmap != null)
                 LinesBitmap.Dispose();
             LinesBitmap = new Bitmap(pictureBoxLines.Width, pictureBoxLines.Height);
@@ -289,6 +291,7 @@ namespace Guitar
             this.Text = "Note Lines";
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.INoteLinesForm_FormClosed);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.INoteLinesForm_KeyDown);
+            this.KeyPreview = true;
             this.Resize += new System.EventHandler(this.INoteLinesForm_Resize);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxLines)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.RotateBar)).EndInit();
