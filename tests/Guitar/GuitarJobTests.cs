@@ -10,7 +10,7 @@ using IMusicCommon;
 using INoteLines;
 using Xunit;
 
-namespace Tests.Guitar
+namespace GuitarTests
 {
     /// <summary>Drives the program's forms as a user does: toolbar clicks, mouse on the staff, keys.</summary>
     static class Ui

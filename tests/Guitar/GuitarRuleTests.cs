@@ -8,7 +8,7 @@ using INoteLines;
 using Newtonsoft.Json;
 using Xunit;
 
-namespace Tests.Guitar
+namespace GuitarTests
 {
     public class GuitarRuleTests
     {
