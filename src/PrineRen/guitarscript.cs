@@ -26,7 +26,6 @@ namespace PrineRen {
 		void Update() {
 			if (reset.transform.localEulerAngles.x > 15f) {
 				resetvolume.SetActive(true);
-				resetvolume.transform.localEulerAngles = new Vector3(0, 0, 0);
 				if (resetvolume.transform.localEulerAngles.x > 25) {
 					resetvolume.transform.localEulerAngles = new Vector3(25, 0, 0);
 					resetvolume.SetActive(false);

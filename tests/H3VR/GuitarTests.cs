@@ -36,6 +36,7 @@ namespace Tests.H3VR
             Assert.Equal(25, script.reset.transform.localEulerAngles.x, 3);
             Assert.False(song.isPlaying);
             Assert.True(script.resetvolume.activeSelf);
+            Assert.Equal(0.6f, song.volume, 3);
 
             script.SendMessage("OnTriggerEnter", Add<BoxCollider>());
             Engine.Step();
