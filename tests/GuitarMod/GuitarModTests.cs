@@ -36,11 +36,12 @@ namespace GuitarModTests
                 host.Start();
                 host.Key(Keys.F5);
                 Assert.StartsWith("[Guitar Mod]", WorldModel.DrawnMenu);
+                host.Menu(Down, Enter);
                 host.Key(Keys.F5);
                 Assert.Equal("", WorldModel.DrawnMenu);
 
                 host.Key(Keys.F5);
-                host.Menu(Down, Enter);
+                host.Menu(Enter);
                 WorldModel.PlayerPed.State = PlayerState.Dead;
                 WorldModel.Tick();
                 WorldModel.Tick();

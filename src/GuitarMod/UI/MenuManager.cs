@@ -520,7 +520,7 @@ namespace GuitarMod.UI
         {
             try
             {
-                _mainMenu.Visible = !_mainMenu.Visible;
+                if (IsMenuOpen) _menuPool.HideAll(); else _mainMenu.Visible = true;
             }
             catch (Exception ex)
             {
