@@ -1,6 +1,5 @@
 // Stand-in for the script hook's Game, Player, World, entity, model, bone and task types, backed by WorldModel.
 using System;
-using System.Collections.Generic;
 using GTA.Math;
 
 namespace GTA
@@ -35,14 +34,11 @@ namespace GTA
         }
 
         public string Name { get; }
-
-        public static implicit operator Model(string name) => new Model(name);
     }
 
     public enum Bone
     {
-        SkelLeftHand = 18905,
-        SkelRightHand = 57005
+        SkelLeftHand = 18905
     }
 
     public class EntityBone
@@ -148,9 +144,7 @@ namespace GTA
     [Flags]
     public enum AnimationFlags
     {
-        None = 0,
         Loop = 1,
-        StayInEndFrame = 2,
         UpperBodyOnly = 16,
         AllowPlayerControl = 32
     }

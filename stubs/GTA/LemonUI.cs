@@ -68,7 +68,7 @@ namespace LemonUI.Menus
             _value = value;
         }
 
-        public int Maximum { get; set; }
+        public int Maximum { get; }
         public event EventHandler ValueChanged;
 
         public int Value
@@ -90,21 +90,20 @@ namespace LemonUI.Menus
 
     public class NativeSubmenuItem : NativeItem
     {
+        private readonly NativeMenu _menu;
         private readonly NativeMenu _parent;
 
         public NativeSubmenuItem(NativeMenu menu, NativeMenu parent) : base(menu.Title, menu.Subtitle)
         {
-            Menu = menu;
+            _menu = menu;
             _parent = parent;
         }
-
-        public NativeMenu Menu { get; }
 
         internal override void Activate()
         {
             base.Activate();
             _parent.Visible = false;
-            Menu.Visible = true;
+            _menu.Visible = true;
         }
 
         internal override string Text => Title + " >";
@@ -118,11 +117,11 @@ namespace LemonUI.Menus
             Subtitle = subtitle;
         }
 
-        public string Title { get; set; }
-        public string Subtitle { get; set; }
+        public string Title { get; }
+        public string Subtitle { get; }
         public bool Visible { get; set; }
         public List<NativeItem> Items { get; } = new List<NativeItem>();
-        public int SelectedIndex { get; set; }
+        public int SelectedIndex { get; private set; }
         public NativeMenu Parent { get; private set; }
 
         public void Add(NativeItem item) => Items.Add(item);
