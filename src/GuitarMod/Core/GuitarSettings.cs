@@ -10,17 +10,11 @@ namespace GuitarMod.Core
     /// </summary>
     public class GuitarSettings
     {
-        private float _volume = 0.5f;
-
         public Keys MenuKey { get; set; } = Keys.F5;
         /// <summary>Whether Ctrl must be held with MenuKey to open the menu.</summary>
         public bool MenuCtrl { get; set; }
         /// <summary>Music volume from 0 to 1.</summary>
-        public float Volume
-        {
-            get => _volume;
-            set => _volume = System.Math.Max(0f, System.Math.Min(1f, value));
-        }
+        public float Volume { get; set; } = 0.5f;
         /// <summary>Guitar offset from the player's left hand.</summary>
         public Vector3 PositionOffset { get; set; } = Vector3.Zero;
         /// <summary>Guitar rotation in degrees, each axis from -180 to 180.</summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using NAudio.Wave;
@@ -41,7 +40,6 @@ namespace GuitarMod.Core
         /// <summary>Makes the track current; music that is playing switches to it.</summary>
         public void SelectTrack(int index)
         {
-            if (index < 0 || index >= _tracks.Count) throw new ArgumentOutOfRangeException(nameof(index));
             _currentTrack = index;
             if (_output != null) Play();
         }
