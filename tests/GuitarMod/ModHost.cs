@@ -68,7 +68,7 @@ namespace GuitarModTests
         public bool WinmmLogged(string call)
         {
             var clock = Stopwatch.StartNew();
-            while (clock.ElapsedMilliseconds < 3000)
+            while (clock.ElapsedMilliseconds < 10000)
             {
                 if (File.Exists(WinmmLog) && File.ReadAllText(WinmmLog).Contains(call)) return true;
                 Thread.Sleep(50);

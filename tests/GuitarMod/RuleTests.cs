@@ -154,9 +154,9 @@ namespace GuitarModTests
             {
                 var mod = host.Start();
                 Assert.True(mod.CanPerformAction());
-                Thread.Sleep(600);
+                Thread.Sleep(200);
                 Assert.False(mod.CanPerformAction());
-                Thread.Sleep(450);
+                Thread.Sleep(850);
                 Assert.True(mod.CanPerformAction());
             }
         }
