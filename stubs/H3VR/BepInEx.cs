@@ -37,12 +37,7 @@ namespace BepInEx
     {
         public BepInDependency(string guid, string minimumVersion)
         {
-            DependencyGUID = guid;
-            MinimumVersion = minimumVersion;
         }
-
-        public string DependencyGUID { get; }
-        public string MinimumVersion { get; }
     }
 
     public abstract class BaseUnityPlugin : MonoBehaviour

@@ -15,8 +15,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) => parameters[name] = value;
 		public void SetInteger(string name, int value) => parameters[name] = value;
 		public void SetFloat(string name, float value) => parameters[name] = value;
-		public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
-		public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
 		public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0;
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(stateTag);
@@ -31,39 +29,19 @@ namespace UnityEngine
 		public bool IsTag(string name) => tag == name;
 	}
 
-	/// <summary>A blank clip of a given length in seconds.</summary>
-	public class AudioClip : Object
-	{
-		public float length = 1;
-	}
-
-	/// <summary>Plays nothing: keeps the play state, and the frame loop moves time on by pitch.</summary>
+	/// <summary>Plays nothing: keeps the play state, volume and pitch.</summary>
 	public class AudioSource : Behaviour
 	{
 		bool paused;
 
-		public AudioClip clip;
 		public float volume = 1;
 		public float pitch = 1;
-		public float time;
-		public bool loop;
 		public bool isPlaying { get; private set; }
 
-		public void Play() { time = 0; isPlaying = true; paused = false; }
+		public void Play() { isPlaying = true; paused = false; }
 		public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
 		public void UnPause() { if (paused) { isPlaying = true; paused = false; } }
-		public void Stop() { isPlaying = paused = false; time = 0; }
-
-		internal void Advance(float dt)
-		{
-			if (!isPlaying) return;
-			time += dt * pitch;
-			if (clip != null && time >= clip.length)
-			{
-				if (loop) time %= clip.length;
-				else Stop();
-			}
-		}
+		public void Stop() { isPlaying = paused = false; }
 	}
 
 	public class Camera : Behaviour

@@ -17,7 +17,7 @@ namespace UnityEditor
 		public CustomEditor(Type inspectedType) { this.inspectedType = inspectedType; }
 	}
 
-	public class Editor : ScriptableObject
+	public class Editor
 	{
 		SerializedObject serialized;
 
@@ -38,7 +38,7 @@ namespace UnityEditor
 		}
 	}
 
-	/// <summary>The target's fields, public or [SerializeField], read and written live by reflection.</summary>
+	/// <summary>The target's fields, public or [SerializeField], read live by reflection.</summary>
 	public class SerializedObject
 	{
 		internal readonly HashSet<string> expanded = new HashSet<string>();
@@ -56,14 +56,13 @@ namespace UnityEditor
 	{
 		readonly SerializedObject owner;
 		readonly Func<object> get;
-		readonly Action<object> set;
 
 		public readonly string name;
 		public readonly string propertyPath;
 
-		SerializedProperty(SerializedObject owner, string name, string path, Func<object> get, Action<object> set)
+		SerializedProperty(SerializedObject owner, string name, string path, Func<object> get)
 		{
-			this.owner = owner; this.name = name; propertyPath = path; this.get = get; this.set = set;
+			this.owner = owner; this.name = name; propertyPath = path; this.get = get;
 		}
 
 		internal static SerializedProperty Field(SerializedObject owner, string prefix, Func<object> parent, string name)
@@ -71,14 +70,12 @@ namespace UnityEditor
 			var value = parent();
 			var f = value == null ? null : Engine.Fields(value.GetType())
 				.FirstOrDefault(x => x.Name == name && (x.IsPublic || x.IsDefined(typeof(SerializeField), false)) && !x.IsInitOnly);
-			return f == null ? null : new SerializedProperty(owner, name, prefix + name, () => f.GetValue(parent()), v => f.SetValue(parent(), v));
+			return f == null ? null : new SerializedProperty(owner, name, prefix + name, () => f.GetValue(parent()));
 		}
 
-		public bool boolValue { get => (bool)get(); set => set(value); }
-		public float floatValue { get => (float)get(); set => set(value); }
-		public int intValue { get => (int)get(); set => set(value); }
-		public int enumValueIndex { get => Array.IndexOf(Enum.GetValues(get().GetType()), get()); }
-		public Object objectReferenceValue { get => get() as Object; set => set(value); }
+		public bool boolValue => (bool)get();
+		public int enumValueIndex => Array.IndexOf(Enum.GetValues(get().GetType()), get());
+		public Object objectReferenceValue => get() as Object;
 		public int arraySize => (get() as ICollection)?.Count ?? 0;
 
 		public bool isExpanded
@@ -88,7 +85,7 @@ namespace UnityEditor
 		}
 
 		public SerializedProperty GetArrayElementAtIndex(int index) =>
-			new SerializedProperty(owner, "data", $"{propertyPath}.Array.data[{index}]", () => ((IList)get())[index], v => ((IList)get())[index] = v);
+			new SerializedProperty(owner, "data", $"{propertyPath}.Array.data[{index}]", () => ((IList)get())[index]);
 
 		public SerializedProperty FindPropertyRelative(string relativePath) => Field(owner, propertyPath + ".", get, relativePath);
 	}

@@ -8,7 +8,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
@@ -114,7 +113,6 @@ namespace UnityEngine
 				}
 				return Mathf.Repeat360(new Vector3((float)(ax * 180 / Math.PI), (float)(ay * 180 / Math.PI), (float)(az * 180 / Math.PI)));
 			}
-			set { this = Euler(value); }
 		}
 
 		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
@@ -179,15 +177,11 @@ namespace UnityEngine
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Max(float a, float b) => Math.Max(a, b);
 		public static float Max(params float[] values) { float m = values[0]; foreach (var v in values) m = Math.Max(m, v); return m; }
-		public static float Min(float a, float b) => Math.Min(a, b);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-		public static float Sin(float f) => (float)Math.Sin(f);
-		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Tan(float f) => (float)Math.Tan(f);
 		public static float Atan(float f) => (float)Math.Atan(f);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
@@ -261,8 +255,6 @@ namespace UnityEngine
 
 		/// <summary>An int from min up to but not including max.</summary>
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-
-		public static float value => (float)rng.NextDouble();
 	}
 
 	public struct Keyframe

@@ -114,8 +114,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -197,8 +195,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => owner.GetComponent<T>();
 		public Component GetComponent(Type type) => owner.GetComponent(type);
-		public T[] GetComponents<T>() => owner.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
 		public bool CompareTag(string t) => owner.tag == t;
@@ -219,14 +215,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public static void print(object message) => Debug.Log(message);
 	}
-
-	public class ScriptableObject : Object
-	{
-	}
-
-	public enum Space { World, Self }
 
 	public class Transform : Component
 	{
@@ -260,16 +249,13 @@ namespace UnityEngine
 			set => localRotation = parentTf == null ? value : Quaternion.Inverse(parentTf.rotation) * value;
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 
 		public Vector3 lossyScale => parentTf == null ? localScl : Vector3.Scale(parentTf.lossyScale, localScl);
 
 		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 
 		public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-		public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
@@ -284,14 +270,9 @@ namespace UnityEngine
 			return new Vector3(p.x / localScl.x, p.y / localScl.y, p.z / localScl.z);
 		}
 
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self) localRotation = localRot * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
+		public void Rotate(Vector3 axis, float angle) => localRotation = localRot * Quaternion.AngleAxis(angle, axis);
 
 		public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
-		public void LookAt(Transform target) => LookAt(target.position);
 
 		public Transform parent { get => parentTf; set => SetParent(value, true); }
 
@@ -306,7 +287,6 @@ namespace UnityEngine
 
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public Transform root => parentTf == null ? this : parentTf.root;
 
 		/// <summary>A child by name, or by a path of names joined with '/'.</summary>
 		public Transform Find(string path)
@@ -345,8 +325,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 		public static void LogException(Exception e) => Console.Error.WriteLine(e);
 	}
 

@@ -23,18 +23,13 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
 
 		public Collision(Collider collider = null) { this.collider = collider; }
-
-		public GameObject gameObject => collider?.gameObject;
-		public Transform transform => collider?.transform;
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 		public PhysicMaterial material { get; set; } = new PhysicMaterial();
 
 		/// <summary>The nearest point where the ray enters this collider within maxDistance; a ray
