@@ -2,7 +2,7 @@ using MelroNex;
 using UnityEngine;
 using Xunit;
 
-namespace BoneTests
+namespace MelroNexTests
 {
 	static class Build
 	{

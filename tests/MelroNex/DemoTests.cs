@@ -3,7 +3,7 @@ using UnityEditor;
 using UnityEngine;
 using Xunit;
 
-namespace BoneTests
+namespace MelroNexTests
 {
 	public class DemoScriptTests
 	{
