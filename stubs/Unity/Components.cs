@@ -76,8 +76,7 @@ namespace UnityEngine
 	{
 		Material instance;
 
-		public bool enabled { get; set; } = true;
-		public Material material { get => instance ?? (instance = new Material()); set => instance = value; }
+		public Material material => instance ?? (instance = new Material());
 	}
 
 	public class MeshRenderer : Renderer

@@ -113,7 +113,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -194,7 +193,6 @@ namespace UnityEngine
 		public string tag { get => owner.tag; set => owner.tag = value; }
 
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public Component GetComponent(Type type) => owner.GetComponent(type);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
 		public bool CompareTag(string t) => owner.tag == t;

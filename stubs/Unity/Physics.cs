@@ -13,10 +13,8 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider?.transform;
 	}
 
 	/// <summary>What a collision event hands the scripts; hosts build it and send it with SendMessage.</summary>
@@ -37,19 +35,18 @@ namespace UnityEngine
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = default;
-			if (!Hit(ray, maxDistance, out float t, out Vector3 normal) || t > maxDistance) return false;
-			hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = normal, distance = t, collider = this };
+			if (!Hit(ray, maxDistance, out float t) || t > maxDistance) return false;
+			hitInfo = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = this };
 			return true;
 		}
 
-		internal virtual bool Hit(Ray ray, float maxDistance, out float t, out Vector3 normal) { t = 0; normal = Vector3.zero; return false; }
+		internal virtual bool Hit(Ray ray, float maxDistance, out float t) { t = 0; return false; }
 
-		internal static bool HitSphere(Ray ray, Vector3 center, float radius, out float t, out Vector3 normal)
+		internal static bool HitSphere(Ray ray, Vector3 center, float radius, out float t)
 		{
 			var oc = ray.origin - center;
 			float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - radius * radius, disc = b * b - c;
 			t = disc < 0 ? -1 : -b - Mathf.Sqrt(disc);
-			normal = (ray.GetPoint(t) - center).normalized;
 			return t >= 0;
 		}
 
@@ -61,8 +58,8 @@ namespace UnityEngine
 		public Vector3 center;
 		public float radius = 0.5f;
 
-		internal override bool Hit(Ray ray, float maxDistance, out float t, out Vector3 normal) =>
-			HitSphere(ray, transform.TransformPoint(center), radius * ScaleMax, out t, out normal);
+		internal override bool Hit(Ray ray, float maxDistance, out float t) =>
+			HitSphere(ray, transform.TransformPoint(center), radius * ScaleMax, out t);
 	}
 
 	public class CapsuleCollider : Collider
@@ -73,16 +70,16 @@ namespace UnityEngine
 		/// <summary>The axis the capsule runs along: 0 X, 1 Y, 2 Z.</summary>
 		public int direction = 1;
 
-		internal override bool Hit(Ray ray, float maxDistance, out float t, out Vector3 normal)
+		internal override bool Hit(Ray ray, float maxDistance, out float t)
 		{
 			var local = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
 			var axis = transform.TransformDirection(local).normalized;
 			float r = radius * ScaleMax, half = Mathf.Max(0, height * ScaleMax / 2 - r);
 			var mid = transform.TransformPoint(center);
 			var a = mid - axis * half;
-			t = float.MaxValue; normal = Vector3.zero;
+			t = float.MaxValue;
 			foreach (var end in new[] { a, mid + axis * half })
-				if (HitSphere(ray, end, r, out float te, out Vector3 ne) && te < t) { t = te; normal = ne; }
+				if (HitSphere(ray, end, r, out float te) && te < t) t = te;
 			// the side: the ray against the infinite cylinder, kept where it falls between the ends
 			var oc = ray.origin - a;
 			var dp = ray.direction - axis * Vector3.Dot(ray.direction, axis);
@@ -92,7 +89,7 @@ namespace UnityEngine
 			{
 				float ts = (-qb - Mathf.Sqrt(disc)) / qa;
 				float along = Vector3.Dot(ray.GetPoint(ts) - a, axis);
-				if (ts >= 0 && along >= 0 && along <= 2 * half && ts < t) { t = ts; normal = (op + dp * ts).normalized; }
+				if (ts >= 0 && along >= 0 && along <= 2 * half && ts < t) t = ts;
 			}
 			return t < float.MaxValue;
 		}
@@ -103,28 +100,25 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		internal override bool Hit(Ray ray, float maxDistance, out float t, out Vector3 normal)
+		internal override bool Hit(Ray ray, float maxDistance, out float t)
 		{
 			// in the box's own space, where the same ray parameter gives the same world point
 			var o = transform.InverseTransformPoint(ray.origin);
 			var d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
 			Vector3 min = center - size / 2, max = center + size / 2;
 			float tmin = float.MinValue, tmax = float.MaxValue;
-			int face = -1;
+			bool crossed = false;
 			for (int i = 0; i < 3; i++)
 			{
 				float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z;
 				float lo = i == 0 ? min.x : i == 1 ? min.y : min.z, hi = i == 0 ? max.x : i == 1 ? max.y : max.z;
-				if (Math.Abs(di) < 1e-9f) { if (oi < lo || oi > hi) { t = 0; normal = Vector3.zero; return false; } continue; }
+				if (Math.Abs(di) < 1e-9f) { if (oi < lo || oi > hi) { t = 0; return false; } continue; }
 				float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
-				int f = t1 < t2 ? i * 2 : i * 2 + 1;
-				if (Math.Min(t1, t2) > tmin) { tmin = Math.Min(t1, t2); face = f; }
+				if (Math.Min(t1, t2) > tmin) { tmin = Math.Min(t1, t2); crossed = true; }
 				tmax = Math.Min(tmax, Math.Max(t1, t2));
 			}
 			t = tmin;
-			var n = new Vector3(face == 0 ? -1 : face == 1 ? 1 : 0, face == 2 ? -1 : face == 3 ? 1 : 0, face == 4 ? -1 : face == 5 ? 1 : 0);
-			normal = transform.TransformDirection(n).normalized;
-			return face >= 0 && tmin >= 0 && tmin <= tmax;
+			return crossed && tmin >= 0 && tmin <= tmax;
 		}
 	}
 
@@ -176,9 +170,9 @@ namespace UnityEngine
 		public TerrainData terrainData;
 
 		/// <summary>Where the ray crosses the height surface, from above or from below.</summary>
-		internal override bool Hit(Ray ray, float maxDistance, out float t, out Vector3 normal)
+		internal override bool Hit(Ray ray, float maxDistance, out float t)
 		{
-			t = 0; normal = Vector3.zero;
+			t = 0;
 			if (terrainData == null) return false;
 			var corner = transform.position;
 			var s = terrainData.size;
@@ -207,8 +201,6 @@ namespace UnityEngine
 					float a = prev, b = u;
 					for (int k = 0; k < 30; k++) { float m = (a + b) / 2; if (Math.Sign(above(m)) == Math.Sign(fPrev)) a = m; else b = m; }
 					t = f == 0 && u == prev ? u : b;
-					var p = ray.GetPoint(t);
-					normal = terrainData.GetInterpolatedNormal((p.x - corner.x) / s.x, (p.z - corner.z) / s.z);
 					return true;
 				}
 				if (u >= t1) return false;
