@@ -16,8 +16,7 @@
 /* One MIDI output device and one wave output device (number 0); each open gives a handle to its own state. */
 #define MIDI_MAGIC 0x4D494449
 #define WAVE_MAGIC 0x57415645
-typedef struct { int magic; uint32_t volume; uint32_t written; } Dev;
-static uint32_t midiVolume = 0xFFFFFFFF, waveVolume = 0xFFFFFFFF;
+typedef struct { int magic; uint32_t written; } Dev;
 
 static Dev *openDev(void **handle, int magic)
 {
@@ -49,17 +48,6 @@ typedef struct {
 } WaveFmt;
 #pragma pack(pop)
 
-/* MIDIOUTCAPS and WAVEOUTCAPS with the product name as 32 one-byte chars (Mono marshals autochar as UTF-8). */
-typedef struct {
-	int16_t mid; int16_t pid; int32_t driver; char name[32];
-	int16_t technology; int16_t voices; int16_t notes; uint16_t channelMask; int32_t support;
-} MidiCaps;
-typedef struct {
-	int16_t mid; int16_t pid; int32_t driver; char name[32];
-	int32_t formats; int16_t channels; int16_t reserved; int32_t support;
-	unsigned char manufacturer[16]; unsigned char product[16];
-} WaveCaps;
-
 static void logf_(const char *fmt, ...)
 {
 	const char *path = getenv("WINMM_LOG");
@@ -78,18 +66,6 @@ static int waveOk(void *h) { return isDev(h, WAVE_MAGIC); }
 
 /* ---- MIDI output ---- */
 
-int midiOutGetNumDevs(void) { logf_("midiOutGetNumDevs 1"); return 1; }
-
-int midiOutGetDevCaps(intptr_t id, MidiCaps *caps, int size)
-{
-	logf_("midiOutGetDevCaps device=%ld", (long)id);
-	if (id != 0 && id != -1) return MMSYSERR_BADDEVICEID;
-	memset(caps, 0, size < (int)sizeof *caps ? (size_t)size : sizeof *caps);
-	strcpy(caps->name, "winmm stand-in MIDI");
-	caps->technology = 7; caps->voices = 32; caps->notes = 32; caps->channelMask = 0xFFFF; caps->support = 1;
-	return MMSYSERR_NOERROR;
-}
-
 int midiOutOpen(void **handle, intptr_t id, void *callback, intptr_t instance, int flags)
 {
 	logf_("midiOutOpen device=%ld flags=0x%x", (long)id, flags);
@@ -105,29 +81,11 @@ int midiOutShortMsg(void *h, uint32_t msg)
 	return MMSYSERR_NOERROR;
 }
 
-int midiOutLongMsg(void *h, void *hdr, int size)
-{
-	if (!midiOk(h)) return MMSYSERR_INVALHANDLE;
-	logf_("midiOutLongMsg bytes=%d", ((WaveHdr *)hdr)->length);
-	((WaveHdr *)hdr)->flags |= WHDR_DONE;
-	return MMSYSERR_NOERROR;
-}
-
-int midiOutPrepareHeader(void *h, void *hdr, int size) { ((WaveHdr *)hdr)->flags |= WHDR_PREPARED; logf_("midiOutPrepareHeader"); return MMSYSERR_NOERROR; }
-int midiOutUnprepareHeader(void *h, void *hdr, int size) { ((WaveHdr *)hdr)->flags &= ~WHDR_PREPARED; logf_("midiOutUnprepareHeader"); return MMSYSERR_NOERROR; }
-
 int midiOutSetVolume(void *h, uint32_t volume)
 {
 	logf_("midiOutSetVolume left=%u right=%u", volume & 0xFFFF, volume >> 16);
-	midiVolume = volume;
 	return MMSYSERR_NOERROR;
 }
-
-int midiOutGetVolume(void *h, uint32_t *volume) { *volume = midiVolume; logf_("midiOutGetVolume 0x%08X", midiVolume); return MMSYSERR_NOERROR; }
-
-int midiOutMessage(void *h, int msg, intptr_t p1, intptr_t p2) { logf_("midiOutMessage msg=%d", msg); return MMSYSERR_NOERROR; }
-
-int midiOutGetID(void *h, int *id) { *id = 0; logf_("midiOutGetID 0"); return midiOk(h) ? MMSYSERR_NOERROR : MMSYSERR_INVALHANDLE; }
 
 int midiOutReset(void *h) { logf_("midiOutReset"); return midiOk(h) ? MMSYSERR_NOERROR : MMSYSERR_INVALHANDLE; }
 
@@ -137,22 +95,7 @@ int midiOutClose(void *h)
 	return closeDev(h, MIDI_MAGIC);
 }
 
-int midiOutCachePatches(void *h, int bank, void *patches, int flags) { logf_("midiOutCachePatches bank=%d", bank); return MMSYSERR_NOERROR; }
-int midiOutCacheDrumPatches(void *h, int patch, void *keys, int flags) { logf_("midiOutCacheDrumPatches patch=%d", patch); return MMSYSERR_NOERROR; }
-
 /* ---- wave output ---- */
-
-int waveOutGetNumDevs(void) { logf_("waveOutGetNumDevs 1"); return 1; }
-
-int waveOutGetDevCaps(intptr_t id, WaveCaps *caps, int size)
-{
-	logf_("waveOutGetDevCaps device=%ld", (long)id);
-	if (id != 0 && id != -1) return MMSYSERR_BADDEVICEID;
-	memset(caps, 0, size < (int)sizeof *caps ? (size_t)size : sizeof *caps);
-	strcpy(caps->name, "winmm stand-in wave");
-	caps->channels = 2; caps->formats = 0xFFFFF; caps->support = 0xC;
-	return MMSYSERR_NOERROR;
-}
 
 int waveOutOpen(void **handle, intptr_t id, WaveFmt *fmt, void *callback, intptr_t instance, int flags)
 {
@@ -191,12 +134,9 @@ int waveOutWrite(void *h, WaveHdr *hdr, int size)
 
 int waveOutSetVolume(void *h, uint32_t volume)
 {
-	waveVolume = volume;
 	logf_("waveOutSetVolume left=%u right=%u", volume & 0xFFFF, volume >> 16);
 	return MMSYSERR_NOERROR;
 }
-
-int waveOutGetVolume(void *h, uint32_t *volume) { *volume = waveVolume; logf_("waveOutGetVolume 0x%08X", waveVolume); return MMSYSERR_NOERROR; }
 
 int waveOutPause(void *h) { logf_("waveOutPause"); return waveOk(h) ? MMSYSERR_NOERROR : MMSYSERR_INVALHANDLE; }
 int waveOutRestart(void *h) { logf_("waveOutRestart"); return waveOk(h) ? MMSYSERR_NOERROR : MMSYSERR_INVALHANDLE; }
