@@ -176,11 +176,11 @@ namespace MelroNex
 		/// </summary>
 		public void DoUpdate ()
 		{
-			scale = this.collider.transform.lossyScale;
-			scale.x = Mathf.Abs (scale.x);
-			scale.y = Mathf.Abs (scale.y);
-			scale.z = Mathf.Abs (scale.z);
 			if (enabled && this.collider != null) {
+				scale = this.collider.transform.lossyScale;
+				scale.x = Mathf.Abs (scale.x);
+				scale.y = Mathf.Abs (scale.y);
+				scale.z = Mathf.Abs (scale.z);
 				if (this.collider.GetType () == typeof(CapsuleCollider)) {
 					this.colliderType = ColliderTypes.Capsule;
 					capCollider = (CapsuleCollider)this.collider;

@@ -108,6 +108,15 @@ namespace MelroNexTests
 		}
 
 		[Fact]
+		public void BoneColliderWithoutAColliderIsSkipped()
+		{
+			var bone = Build.LooseChain(1, 0.5f, out var manager);
+			manager.addGlobalCollider(new GameObject("empty").AddComponent<PhysicalBoneCollider>());
+			Build.Frames(120);
+			Build.Near(new Vector3(0, 1.5f, 0), Build.Tip(bone.transform).position, 0.05f);
+		}
+
+		[Fact]
 		public void RotationLimitHoldsTheBoneWithinItsAngle()
 		{
 			var bone = Build.LooseChain(1, 0.5f, out _);
