@@ -105,8 +105,10 @@ namespace GuitarModTests
                 host.Key(Keys.F5);
                 host.Menu(Down, Enter);
                 host.AddTrack("Gamma");
+                host.AddTrack("Aardvark");
                 host.Menu(Down, Enter);
                 Assert.Equal(Messages.MusicFolderScanned, WorldModel.LastSubtitle);
+                Assert.Contains("Current Track: Alpha", WorldModel.DrawnMenu);
 
                 host.Menu(Down, Down, Down, Enter);
                 Assert.StartsWith("[Select Track]", WorldModel.DrawnMenu);

@@ -23,11 +23,12 @@ namespace GuitarMod.Core
             _settings = settings;
         }
 
-        /// <summary>Rescans the music folder; the current index goes back to 0 if it is past the end.</summary>
+        /// <summary>Rescans the music folder; the current track stays current while its file is still there, else the first track is.</summary>
         public void LoadMusicFiles()
         {
+            string current = _currentTrack < _tracks.Count ? _tracks[_currentTrack] : null;
             _tracks = _fileManager.GetMusicFiles();
-            if (_currentTrack >= _tracks.Count) _currentTrack = 0;
+            _currentTrack = System.Math.Max(0, _tracks.IndexOf(current));
         }
 
         public int GetTrackCount() => _tracks.Count;
