@@ -168,9 +168,11 @@ namespace Guitar
             {
                 case 33:
                     ParentMainForm.btnStaffDown_Click(null, null);
+                    e.Handled = true;
                     break;
                 case 34:
                     ParentMainForm.btnStaffUp_Click(null, null);
+                    e.Handled = true;
                     break;
             }
         }

@@ -68,6 +68,9 @@ namespace Guitar
 		}
 		void btnNewMelody_Click(object sender, EventArgs e)
 		{
+			CurrentMelody = new Melody();
+			CurrentFile = null;
+			HiglitedNotes.Clear();
 			if (EditMainForm == null) {
 				EditMainForm = new MelodyEditMainForm(this);
 			}
@@ -81,6 +84,7 @@ namespace Guitar
 				CurrentMelody = CurrentMelody.Load(MelodyOpenDialog.FileName);
 				CurrentFile = MelodyOpenDialog.FileName;
 				this.Text = CurrentFile;
+				HiglitedNotes.Clear();
 				picNotes.Refresh();
 			}
 		}
@@ -334,7 +338,7 @@ namespace Guitar
 			//
 			// MelodyOpenDialog
 			//
-			this.MelodyOpenDialog.Filter = "\"Melody files (*.ml)|*.ml|Все файлы (*.*)|*.*\"";
+			this.MelodyOpenDialog.Filter = "Melody files (*.ml)|*.ml|Все файлы (*.*)|*.*";
 			this.MelodyOpenDialog.InitialDirectory = ".";
 			//
 			// picFretboard

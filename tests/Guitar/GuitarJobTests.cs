@@ -66,6 +66,17 @@ namespace GuitarTests
         public static int Dark(Bitmap b, int y0, int y1) =>
             Enumerable.Range(y0, y1 - y0).Sum(y => Enumerable.Range(0, b.Width).Count(x => b.GetPixel(x, y).R < 100));
 
+        /// <summary>Clicks Play and waits for the melody to end.</summary>
+        public static void Play(MainForm m)
+        {
+            ((NumericUpDown)Ctl(m, "numSpeed")).Value = 1;
+            Click(m, "toolStripButton1");
+            var timer = Field<Timer>(m, "timer1");
+            var until = DateTime.Now.AddSeconds(20);
+            while (timer.Enabled && DateTime.Now < until) Application.DoEvents();
+            Assert.False(timer.Enabled);
+        }
+
         public static string Temp(string name) => Path.Combine(Path.GetTempPath(), "guitar-tests-" + name);
 
         public static string WinmmLog()
@@ -121,8 +132,16 @@ namespace GuitarTests
             var bmp = Ui.Field<Bitmap>(main, "LinesBitmap");
             int tabs = main.tabYoffs - 12, staff = Ui.Dark(bmp, 0, tabs), tab = Ui.Dark(bmp, tabs, tabs + 130);
             Ui.Open(main, ode);
-            Assert.Equal(ode, main.Text);
-            Assert.Equal(5, main.CurrentMelody.notes.Count);
+            Ui.Play(main);
+            // A shorter melody opened after a play: the played notes' marks are not carried over.
+            string shorter = Ui.Temp("shorter.ml");
+            File.WriteAllText(shorter, @"{ ""Ttactsize1"": 4.0, ""Ttactsize2"": 4.0, ""notes"": [
+                { ""MidiNote"": 64, ""Divider"": 4.0, ""CaptureXpos"": 100, ""CaptureStaff"": 1, ""Tact"": 1, ""StartTime"": 1.0 },
+                { ""MidiNote"": 65, ""Divider"": 4.0, ""CaptureXpos"": 200, ""CaptureStaff"": 1, ""Tact"": 1, ""StartTime"": 3.0 },
+                { ""MidiNote"": 48, ""Divider"": 2.0, ""CaptureXpos"": 400, ""CaptureStaff"": 1, ""Tact"": 2, ""StartTime"": 1.5 } ] }");
+            Ui.Open(main, shorter);
+            Assert.Equal(shorter, main.Text);
+            Assert.Equal(3, main.CurrentMelody.notes.Count);
             main.Refresh();
             Assert.True(Ui.Dark(bmp, 0, tabs) > staff + 100);
             Assert.True(Ui.Dark(bmp, tabs, tabs + 130) > tab + 50);
@@ -145,12 +164,7 @@ namespace GuitarTests
         {
             string log = Ui.WinmmLog();
             Ui.Open(main, ode);
-            ((NumericUpDown)Ui.Ctl(main, "numSpeed")).Value = 1;
-            Ui.Click(main, "toolStripButton1");
-            var timer = Ui.Field<Timer>(main, "timer1");
-            var until = DateTime.Now.AddSeconds(20);
-            while (timer.Enabled && DateTime.Now < until) Application.DoEvents();
-            Assert.False(timer.Enabled);
+            Ui.Play(main);
             Assert.Equal(3, Ui.Field<int>(main, "CurrentTact"));
             // The last note played, A2, is open string 5: highlighted in the fretboard and listed red.
             Assert.Equal(1, main.FBoard.HiglitedStrings[4]);
@@ -176,7 +190,10 @@ namespace GuitarTests
             // Not shown, so its window state reads back as set (with no window manager X11 keeps it normal).
             using (var m = new MainForm())
             {
+                Ui.Open(m, ode);
                 Ui.Click(m, "btnNewMelody");
+                Assert.Empty(m.CurrentMelody.notes);
+                Assert.Null(m.CurrentFile);
                 var e = m.EditMainForm;
                 Assert.True(e.Visible && e.EditToolbox.Visible && e.NoteLines.Visible);
                 Assert.Equal(FormWindowState.Minimized, m.WindowState);
@@ -258,8 +275,10 @@ namespace GuitarTests
             Ui.Click(e, "btnStaffUp");
             Assert.Equal(2, e.CurrentStaff);
             Assert.Equal("Current Staff : 2", ((ToolStrip)Ui.Ctl(e, "toolStrip1")).Items["LabelStaffNum"].Text);
+            int tilt = e.NoteLines.RotateBar.Value;
             Ui.Key(e.NoteLines.RotateBar, Keys.PageUp);
             Assert.Equal(1, e.CurrentStaff);
+            Assert.Equal(tilt, e.NoteLines.RotateBar.Value);
             Ui.Key(e.NoteLines.RotateBar, Keys.PageDown);
             Assert.Equal(2, e.CurrentStaff);
             Ui.Click(e, "btnStaffDown");
