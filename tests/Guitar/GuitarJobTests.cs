@@ -132,6 +132,8 @@ namespace GuitarTests
             var bmp = Ui.Field<Bitmap>(main, "LinesBitmap");
             int tabs = main.tabYoffs - 12, staff = Ui.Dark(bmp, 0, tabs), tab = Ui.Dark(bmp, tabs, tabs + 130);
             Ui.Open(main, ode);
+            Assert.Equal(ode, main.Text);
+            Assert.Equal(5, main.CurrentMelody.notes.Count);
             Ui.Play(main);
             // A shorter melody opened after a play: the played notes' marks are not carried over.
             string shorter = Ui.Temp("shorter.ml");
