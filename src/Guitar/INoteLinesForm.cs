@@ -91,6 +91,7 @@ namespace Guitar
 
             if(NoteForDelete != -1)
                 Lines.DrawNote(gBMP, ParentMainForm.ParentMainForm.CurrentMelody.notes[NoteForDelete], Color.Red);
+            gBMP.Dispose();
             
             // RotateBar runs from -200 to 200, so the tilt is at most 2 degrees either way; a
             // value of 150 rotates by -1.5 degrees. Only the shown image turns, and the mouse
@@ -109,9 +110,10 @@ namespace Guitar
             {
                 LastMidiNote = midinote;
                 LastXpos = e.X;
+                NoteForDelete = -1;
                 // Over an existing note, or in delete mode, LastMidiNote is zeroed so no green
                 // preview appears; in delete mode the note under the cursor, or -1, becomes the
-                // red one.
+                // red one, and in any other mode none is red.
                 if (captured != -1 || ParentMainForm.EditToolbox.btnDel.Checked)
                 {
                     LastMidiNote = 0;
@@ -160,6 +162,7 @@ namespace Guitar
                 ParentMainForm.ParentMainForm.CurrentMelody.AddNote(midinote, ParentMainForm.EditToolbox.Divider, e.X, 0, 0,
                     ParentMainForm.EditToolbox.Direction, 0, ParentMainForm.CurrentStaff);
             }
+            pictureBoxLines.Refresh();
         }
 
         private void INoteLinesForm_KeyDown(object sender, KeyEventArgs e)

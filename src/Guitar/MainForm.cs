@@ -59,8 +59,8 @@ namespace Guitar
 			GConfig = new GuitarConfig();
 			StreamReader reader = new StreamReader("GuitarConf.json");
             String conf_text = reader.ReadToEnd();
-            GConfig = JsonConvert.DeserializeObject<GuitarConfig>(conf_text);
 			reader.Close();
+            GConfig = JsonConvert.DeserializeObject<GuitarConfig>(conf_text);
 			FBoard = new FretBoard(picFretboard.Size.Width, 7);
 			NoteLines = new NoteLines(picNotes.Size.Width, picNotes.Size.Height - 50 - 100);
 			FBBitmap = new Bitmap(picFretboard.Size.Width, picFretboard.Size.Height);
@@ -78,7 +78,7 @@ namespace Guitar
 		}
 		void btnOpenMelody_Click(object sender, EventArgs e)
 		{
-			MelodyOpenDialog.ShowDialog();
+			if (MelodyOpenDialog.ShowDialog() != DialogResult.OK) return;
 			if (MelodyOpenDialog.FileName.Length > 0)
 			{
 				CurrentMelody = CurrentMelody.Load(MelodyOpenDialog.FileName);
@@ -102,10 +102,12 @@ namespace Guitar
 		{
 			Graphics gBMP = Graphics.FromImage(FBBitmap);
 			FBoard.DrawToBmp(gBMP);
+			gBMP.Dispose();
 			e.Graphics.DrawImage(FBBitmap, 0, 0);
 		}
 		void toolStripButton1_Click(object sender, EventArgs e)
 		{
+			if (timer1.Enabled) midi1.Close();
 			midi1 = new MidiOut(0);
 			midi1.Volume = 65535;
 			midi1.Send(MidiMessage.ChangePatch(26, 1).RawData);
@@ -198,6 +200,7 @@ namespace Guitar
 
             
             GTabs.DrawToBMP(gBMP, NoteLines.Width, 120, NoteLines.offsX, tabYoffs);
+            gBMP.Dispose();
             
 			e.Graphics.DrawImage(LinesBitmap, 0, 0);
 		}
@@ -223,7 +226,7 @@ namespace Guitar
 		}
 		void btnSaveBMP_Click(object sender, EventArgs e)
 		{
-			LinesBitmap.Save(Convert.ToString(CurrentTact) + ".bmp");
+			LinesBitmap.Save(Convert.ToString(CurrentTact) + ".bmp", System.Drawing.Imaging.ImageFormat.Bmp);
 		}
 		protected override void Dispose(bool disposing)
 		{
@@ -371,6 +374,11 @@ namespace Guitar
 			this.numSpeed.Location = new System.Drawing.Point(1181, 4);
 			this.numSpeed.Maximum = new decimal(new int[] {
 									3000,
+									0,
+									0,
+									0});
+			this.numSpeed.Minimum = new decimal(new int[] {
+									1,
 									0,
 									0,
 									0});

@@ -101,6 +101,13 @@ namespace IFretBoard
                     gBMP.FillEllipse(brHighlight, GetFretCenterX(HiglitedFret[tstring]) - hr, GetStringYPos(tstring) - hr, hr * 2, hr * 2);
                 }
             }
+
+            brFredBoard.Dispose();
+            brDots.Dispose();
+            brHighlight.Dispose();
+            pPitchPen.Dispose();
+            pStringPen.Dispose();
+            pHighlight.Dispose();
         }
 
         private float GetStringYPos(int gstring)

@@ -35,7 +35,7 @@ namespace IGuitarConfig
             for (int i = 0; i < GuitarNotes.Length; i++)
             {
                 if (GuitarNotes[i].MidiNoteNumber == midinote) //find the note
-                    if (i < minfret)
+                    if (minfret == GuitarNotes.Length || GuitarNotes[i].GuitarFret < GuitarNotes[minfret].GuitarFret)
                         minfret = i;
             }
 

@@ -27,7 +27,7 @@ namespace INoteLines
 
 			for(float i = -2; i <= 2; i++) {
 				float CurPos = GetLinePos(i);
-				gBMP.DrawLine(Pens.Black, offsX, CurPos, Width, CurPos);
+				gBMP.DrawLine(Pens.Black, offsX, CurPos, offsX + Width, CurPos);
 				
 			}
 		}
@@ -113,6 +113,8 @@ namespace INoteLines
 						e.DrawLine(Pens.Black, offsX + (NoteXpos - noteRadius*2), noteYpos, offsX + (NoteXpos + noteRadius*2), noteYpos);
 					}
 				}
+				notePen.Dispose();
+				noteBrush.Dispose();
 			}
 		}
 		
@@ -138,6 +140,7 @@ namespace INoteLines
 					e.DrawLine(otherPen, XPos, GetLinePos(-5), XPos, GetLinePos(6));
 					break;
 			}
+			otherPen.Dispose();
 		}
 		public float GetZeroLinePos()
 		{

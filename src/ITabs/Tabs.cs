@@ -23,6 +23,7 @@ namespace ITabs
             Font fn = new Font("Arial", fnsize);
             // zstring 1 is the top line; the text is lifted 10 pixels so it sits over its line.
             gBMP.DrawString(str, fn, br, (float)(offsX + posX), (float)(offsY + (zstring - 1) * space - 10));
+            fn.Dispose();
         }
 
     }

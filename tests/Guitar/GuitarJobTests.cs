@@ -45,16 +45,19 @@ namespace GuitarTests
             c.GetType().GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Message).MakeByRefType() }, null).Invoke(c, args);
         }
 
-        /// <summary>Picks a file in the main window's open dialog and confirms it.</summary>
-        public static void Open(MainForm m, string file)
+        /// <summary>Picks a file in the main window's open dialog and confirms it (or cancels).</summary>
+        public static void Open(MainForm m, string file, string button = "Open")
         {
             Field<OpenFileDialog>(m, "MelodyOpenDialog").FileName = file;
             var t = new Timer { Interval = 100 };
-            t.Tick += delegate { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) f.Close(); };
+            t.Tick += delegate { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) Buttons(f).First(b => b.Text == button).PerformClick(); };
             t.Start();
             Click(m, "btnOpenMelody");
             t.Dispose();
         }
+
+        static System.Collections.Generic.IEnumerable<Button> Buttons(Control c) =>
+            c.Controls.OfType<Button>().Concat(c.Controls.Cast<Control>().SelectMany(Buttons));
 
         /// <summary>Y of a note on the note-lines window's staff.</summary>
         public static int Y(INoteLinesForm nl, int midi) =>
@@ -66,10 +69,11 @@ namespace GuitarTests
         public static int Dark(Bitmap b, int y0, int y1) =>
             Enumerable.Range(y0, y1 - y0).Sum(y => Enumerable.Range(0, b.Width).Count(x => b.GetPixel(x, y).R < 100));
 
-        /// <summary>Clicks Play and waits for the melody to end.</summary>
+        /// <summary>Clicks Play at the speed field's lowest step and waits for the melody to end.</summary>
         public static void Play(MainForm m)
         {
-            ((NumericUpDown)Ctl(m, "numSpeed")).Value = 1;
+            var speed = (NumericUpDown)Ctl(m, "numSpeed");
+            speed.Value = speed.Minimum;
             Click(m, "toolStripButton1");
             var timer = Field<Timer>(m, "timer1");
             var until = DateTime.Now.AddSeconds(20);
@@ -147,6 +151,10 @@ namespace GuitarTests
             main.Refresh();
             Assert.True(Ui.Dark(bmp, 0, tabs) > staff + 100);
             Assert.True(Ui.Dark(bmp, tabs, tabs + 130) > tab + 50);
+            // An edit in memory survives a cancelled open.
+            main.CurrentMelody.notes.RemoveAt(0);
+            Ui.Open(main, shorter, "Cancel");
+            Assert.Equal(2, main.CurrentMelody.notes.Count);
         }
 
         [Fact]
@@ -166,6 +174,8 @@ namespace GuitarTests
         {
             string log = Ui.WinmmLog();
             Ui.Open(main, ode);
+            // Play pressed again while playing starts over on a newly opened device.
+            Ui.Click(main, "toolStripButton1");
             Ui.Play(main);
             Assert.Equal(3, Ui.Field<int>(main, "CurrentTact"));
             // The last note played, A2, is open string 5: highlighted in the fretboard and listed red.
@@ -175,6 +185,7 @@ namespace GuitarTests
             Assert.Contains("midiOutShortMsg status=0xC0 data1=26 data2=0", lines);
             Assert.Equal(new[] { "64", "65", "48", "45" }, lines.Where(l => l.Contains("status=0x90")).Select(l => l.Split('=')[2].Split(' ')[0]));
             Assert.Equal("midiOutClose", lines.Last());
+            Assert.Equal(new[] { 2, 2 }, new[] { "midiOutOpen", "midiOutClose" }.Select(c => lines.Count(l => l.StartsWith(c))));
         }
 
         [Fact]

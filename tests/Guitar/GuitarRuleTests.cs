@@ -113,6 +113,9 @@ namespace GuitarTests
             }
             Assert.Equal((1, 0), (conf.GuitarNotes[conf.GetMinFret(64)].GuitarString, conf.GuitarNotes[conf.GetMinFret(64)].GuitarFret));
             Assert.Equal(conf.GuitarNotes.Length, conf.GetMinFret(39));
+            // In any order of the notes.
+            conf.GuitarNotes = Enumerable.Reverse(conf.GuitarNotes).ToArray();
+            Assert.Equal((1, 0), (conf.GuitarNotes[conf.GetMinFret(64)].GuitarString, conf.GuitarNotes[conf.GetMinFret(64)].GuitarFret));
         }
     }
 }
