@@ -266,7 +266,7 @@ public class PhysicalBone : MonoBehaviour {
 				Vector3 rotAxis = boneAttribute[i].rotationLimit ? boneAttribute[i].rotationAxis : ((rotationLimit) ? rotationAxis : Vector3.zero );
 				if (rotAxis != Vector3.zero) {
 					Gizmos.color = Color.yellow;
-					Vector3 offset = transform.TransformDirection(rotAxis.normalized) * ((boneAttribute[i].useIndividualAttribute) ? boneAttribute[i].radius : radius) * 10;
+					Vector3 offset = transform.TransformDirection(rotAxis.normalized) * ((boneAttribute[i].useIndividualRadius) ? boneAttribute[i].radius : radius) * 10;
 					Gizmos.DrawLine(p - offset, p + offset);
 				}
 			} else {

@@ -260,7 +260,7 @@ namespace MelroNex
                     {
                         if (bone[bo] == null) continue;
                         if (bone[bo].id >= id) continue;
-                        var r = (!bone[bo].attribute.useIndividualRadius) ? gRadius : bone[bo].attribute.radius;
+                        var r = ((!bone[bo].attribute.useIndividualRadius) ? gRadius : bone[bo].attribute.radius) * radiusScale;
                         if (Vector3.Distance(oriPos, bone[bo].oriPos) < radius + r) continue;
                         pBPos = DoSelfSphereCollision(pBPos, position2, radius, bone[bo].bonePos, r);
                     }

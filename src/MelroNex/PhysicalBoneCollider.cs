@@ -157,14 +157,18 @@ namespace MelroNex
 				capCollider = (CapsuleCollider)this.collider;
 				this.radius = capCollider.radius;
 				this.Offset = capCollider.center;
+#if UNITY_EDITOR
 				gizmosMesh = (Mesh)UnityEditor.AssetDatabase.LoadAssetAtPath ("Assets/PhysicalBone/Editor/CylinderMesh.fbx", typeof(Mesh));
+#endif
 			} else if (this.collider.GetType () == typeof(TerrainCollider)) {
 				this.colliderType = ColliderTypes.Terrain;
 				this.terCollider = (TerrainCollider)this.collider;
 			} else if (this.collider.GetType () == typeof(BoxCollider)) {
 				this.colliderType = ColliderTypes.Box;
 				this.boxCollider = (BoxCollider)this.collider;
+#if UNITY_EDITOR
 				gizmosMesh = (Mesh)UnityEditor.AssetDatabase.LoadAssetAtPath ("Assets/PhysicalBone/Editor/CubeMesh.fbx", typeof(Mesh));
+#endif
 			} else {
 				this.enabled = false;
 				throw new UnityException ("The bone collider just can use SphereCollider, CapsuleCollider," + " BoxCollider and TerrainCollider :" + gameObject.name);
@@ -293,9 +297,13 @@ namespace MelroNex
 			if (!Application.isPlaying) {
 				if (gizmosMesh == null) {
 					if (this.collider.GetType () == typeof(CapsuleCollider)) {
+#if UNITY_EDITOR
 						gizmosMesh = (Mesh)UnityEditor.AssetDatabase.LoadAssetAtPath ("Assets/PhysicalBone/Editor/CylinderMesh.fbx", typeof(Mesh));
+#endif
 					} else if (this.collider.GetType () == typeof(BoxCollider)) {
+#if UNITY_EDITOR
 						gizmosMesh = (Mesh)UnityEditor.AssetDatabase.LoadAssetAtPath ("Assets/PhysicalBone/Editor/CubeMesh.fbx", typeof(Mesh));
+#endif
 					}
 				}
 				DoUpdate ();

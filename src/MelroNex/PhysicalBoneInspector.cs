@@ -1,3 +1,4 @@
+#if UNITY_EDITOR
 using UnityEngine;
 using UnityEditor;
 
@@ -6,6 +7,7 @@ namespace MelroNex {
 public class PhysicalBoneInspector : Editor {
 
 	public override void OnInspectorGUI() {
+		serializedObject.Update();
 		EditorGUILayout.PropertyField(serializedObject.FindProperty("boneAxis"));
 		EditorGUILayout.PropertyField(serializedObject.FindProperty("globalVelocityScale"));
 		EditorGUILayout.PropertyField(serializedObject.FindProperty("gravity"));
@@ -106,3 +108,4 @@ public class PhysicalBoneInspector : Editor {
 	}
 }
 }
+#endif

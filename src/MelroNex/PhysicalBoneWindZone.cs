@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 namespace MelroNex
 {
@@ -84,7 +86,9 @@ namespace MelroNex
 
 		void Start ()
 		{
+#if UNITY_EDITOR
 			gizmosMesh = (Mesh)UnityEditor.AssetDatabase.LoadAssetAtPath ("Assets/PhysicalBone/Editor/ArrowMesh.fbx", typeof(Mesh));
+#endif
 			windZone = this.gameObject.GetComponent<WindZone> ();
 			if (windZone == null)
 				useUnityWindZone = false;
@@ -123,7 +127,7 @@ namespace MelroNex
 
 			/*interpolate for factor 2*/
 			if (forceTimer2 < forceTime2 / windPulseFrequency) {
-				factor2 = Mathf.Lerp (prevRand2, rand2, forceTimer2 / forceTime2);
+				factor2 = Mathf.Lerp (prevRand2, rand2, forceTimer2 * windPulseFrequency / forceTime2);
 			} else {
 				factor2 = rand2;
 				prevRand2 = rand2;

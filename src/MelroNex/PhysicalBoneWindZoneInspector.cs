@@ -1,3 +1,4 @@
+#if UNITY_EDITOR
 using UnityEditor;
 using UnityEngine;
 
@@ -9,6 +10,7 @@ namespace MelroNex
 
 		override public void OnInspectorGUI ()
 		{
+			this.serializedObject.Update ();
 			SerializedProperty useUnityWindZone = this.serializedObject.FindProperty ("useUnityWindZone");
 			EditorGUILayout.PropertyField (useUnityWindZone);
 			if (!useUnityWindZone.boolValue) {
@@ -26,3 +28,4 @@ namespace MelroNex
 
 	}
 }
+#endif

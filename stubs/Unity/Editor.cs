@@ -49,6 +49,9 @@ namespace UnityEditor
 
 		public SerializedProperty FindProperty(string propertyPath) => SerializedProperty.Field(this, "", () => targetObject, propertyPath);
 
+		/// <summary>Nothing to refresh: the properties read the target's fields when asked.</summary>
+		public void Update() { }
+
 		public bool ApplyModifiedProperties() => false;
 	}
 

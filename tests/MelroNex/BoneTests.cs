@@ -117,6 +117,28 @@ namespace MelroNexTests
 		}
 
 		[Fact]
+		public void SelfCollisionKeepsBonesApartByBothScaledRadii()
+		{
+			// A frozen root whose tip, between its two children, sits at (0.55, 1.5, 0); the bone from
+			// (0.4, 2, 0) falls from +x onto it and rests against it.
+			var root = new GameObject("root").transform;
+			root.position = new Vector3(0, 2, 0);
+			new GameObject("x").transform.SetParent(root, false);
+			root.GetChild(0).localPosition = new Vector3(0.7f, -1, 0);
+			var y = Build.Chain(new Vector3(0.4f, 2, 0), Quaternion.Euler(0, 0, -90), 1, 0.5f, Vector3.up);
+			y.SetParent(root, true);
+			var bone = root.gameObject.AddComponent<PhysicalBone>();
+			bone.stiffness = 0;
+			bone.selfCollision = true;
+			bone.radiusScale = 2;
+			bone.Initialize();
+			bone.getBoneAttribute("root").freezed = true;
+			new GameObject("manager").AddComponent<PhysicalBoneManager>().addBoneRoot(bone);
+			Build.Frames(240);
+			Assert.InRange(Vector3.Distance(new Vector3(0.55f, 1.5f, 0), Build.Tip(y).position), 0.38f, 0.42f);
+		}
+
+		[Fact]
 		public void RotationLimitHoldsTheBoneWithinItsAngle()
 		{
 			var bone = Build.LooseChain(1, 0.5f, out _);
