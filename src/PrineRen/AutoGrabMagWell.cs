@@ -47,7 +47,7 @@ namespace PrineRen
                         // whether this script took the hand over.
                         if (rightHand.CurrentInteractable != null)
                         {
-                            rightGrab = false;
+                            rightGrab = rightGrab && rightHand.CurrentInteractable == fold;
                         }
                         else
                         {

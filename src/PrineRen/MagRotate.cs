@@ -43,7 +43,7 @@ namespace PrineRen
                     {
                         if (rightHand.CurrentInteractable != null)
                         {
-                            rightGrab = false;
+                            rightGrab = rightGrab && rightHand.CurrentInteractable == fold;
                         }
                         else
                         {
@@ -59,7 +59,7 @@ namespace PrineRen
                     {
                         if (leftHand.CurrentInteractable != null)
                         {
-                            leftGrab = false;
+                            leftGrab = leftGrab && leftHand.CurrentInteractable == fold;
                         }
                         else
                         {

@@ -32,7 +32,7 @@ namespace Tests.H3VR
             Assert.Same(right, script.fold.HeldBy);
             Assert.True(script.rightGrab);
             Engine.Step();
-            Assert.False(script.rightGrab);
+            Assert.True(script.rightGrab);
 
             right.Input.IsGrabbing = false;
             Engine.Step();
