@@ -295,17 +295,15 @@ namespace MelroNex
 				return;
 			}
 			if (!Application.isPlaying) {
+#if UNITY_EDITOR
 				if (gizmosMesh == null) {
 					if (this.collider.GetType () == typeof(CapsuleCollider)) {
-#if UNITY_EDITOR
 						gizmosMesh = (Mesh)UnityEditor.AssetDatabase.LoadAssetAtPath ("Assets/PhysicalBone/Editor/CylinderMesh.fbx", typeof(Mesh));
-#endif
 					} else if (this.collider.GetType () == typeof(BoxCollider)) {
-#if UNITY_EDITOR
 						gizmosMesh = (Mesh)UnityEditor.AssetDatabase.LoadAssetAtPath ("Assets/PhysicalBone/Editor/CubeMesh.fbx", typeof(Mesh));
-#endif
 					}
 				}
+#endif
 				DoUpdate ();
 			}
 			Gizmos.color = Color.blue;
