@@ -132,10 +132,10 @@ namespace Guitar
 					}
 					HiglitedNotes.Add(i);
 					int noteIndex = GConfig.GetMinFret(CurrentMelody.notes[i].MidiNote);
-					int srtNum = GConfig.GuitarNotes[noteIndex].GuitarString;
+					int stringNum = GConfig.GuitarNotes[noteIndex].GuitarString;
 					int fretNum = GConfig.GuitarNotes[noteIndex].GuitarFret;
-					FBoard.HiglitedStrings[srtNum - 1] = 1;
-					FBoard.HiglitedFret[srtNum - 1] = fretNum;
+					FBoard.HiglitedStrings[stringNum - 1] = 1;
+					FBoard.HiglitedFret[stringNum - 1] = fretNum;
 					midi1.Send(MidiMessage.StartNote(CurrentMelody.notes[i].MidiNote, 127, 1).RawData);
 				}
 			}
@@ -179,23 +179,22 @@ namespace Guitar
             	if (CurrentMelody.notes[i].Tact >= startTact && CurrentMelody.notes[i].Tact <= startTact + TactsPerLine && CurrentMelody.notes[i].MidiNote < 1000)
             	{
             		// Calculate positions in line
-            		float noteYpos = (CurrentMelody.notes[i].Tact - startTact) * tactSize + tNoteSize * CurrentMelody.notes[i].StartTime;
+            		float noteXpos = (CurrentMelody.notes[i].Tact - startTact) * tactSize + tNoteSize * CurrentMelody.notes[i].StartTime;
             		// Draw notes
-            		NoteLines.DrawNote(gBMP, CurrentMelody.notes[i], Color.Black, (int)noteYpos);
+            		NoteLines.DrawNote(gBMP, CurrentMelody.notes[i], Color.Black, (int)noteXpos);
             		// Draw tabs
             		int noteIndex = GConfig.GetMinFret(CurrentMelody.notes[i].MidiNote);
-					int srtNum = GConfig.GuitarNotes[noteIndex].GuitarString;
+					int stringNum = GConfig.GuitarNotes[noteIndex].GuitarString;
 					int fretNum = GConfig.GuitarNotes[noteIndex].GuitarFret;
-					string nname = MusicCommon.MidiNoteToName(CurrentMelody.notes[i].MidiNote, "RU");
 					
-					GTabs.DrawTab(gBMP, NoteLines.Width, 120, NoteLines.offsX, tabYoffs, (int)noteYpos - 10, srtNum, Convert.ToString(fretNum), Brushes.Black, 14);
+					GTabs.DrawTab(gBMP, NoteLines.Width, 120, NoteLines.offsX, tabYoffs, (int)noteXpos - 10, stringNum, Convert.ToString(fretNum), Brushes.Black, 14);
             	}
             }
             
             // Draw Hi-lighted notes
             for (int i = 0; i < HiglitedNotes.Count; i++) {
-            	float noteYpos = (CurrentMelody.notes[HiglitedNotes[i]].Tact - startTact) * tactSize + tNoteSize * CurrentMelody.notes[HiglitedNotes[i]].StartTime;
-            	NoteLines.DrawNote(gBMP, CurrentMelody.notes[HiglitedNotes[i]], Color.Red, (int)noteYpos);
+            	float noteXpos = (CurrentMelody.notes[HiglitedNotes[i]].Tact - startTact) * tactSize + tNoteSize * CurrentMelody.notes[HiglitedNotes[i]].StartTime;
+            	NoteLines.DrawNote(gBMP, CurrentMelody.notes[HiglitedNotes[i]], Color.Red, (int)noteXpos);
             }
 
             
