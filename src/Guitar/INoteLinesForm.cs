@@ -169,11 +169,11 @@ namespace Guitar
         {
             switch (e.KeyValue)
             {
-                case 33:
+                case (int)Keys.PageUp:
                     ParentMainForm.btnStaffDown_Click(null, null);
                     e.Handled = true;
                     break;
-                case 34:
+                case (int)Keys.PageDown:
                     ParentMainForm.btnStaffUp_Click(null, null);
                     e.Handled = true;
                     break;
