@@ -1,6 +1,6 @@
 /*
  * Shows one staff of the current melody and edits it with the mouse. Paint draws the staff, the
- * notes whose CaptureStaff matches ParentMainForm.CurrentStaff, a green preview at the cursor and
+ * notes whose CaptureStaff matches ParentEditForm.CurrentStaff, a green preview at the cursor and
  * a red note marked for deletion into LinesBitmap, then shows that bitmap tilted by RotateBar.
  * MouseMove sets the preview and deletion state that Paint reads, and MouseClick adds or removes
  * notes in the shared melody.
@@ -20,7 +20,7 @@ namespace Guitar
         /// Owner window: supplies the melody through its own ParentMainForm, plus the EditToolbox
         /// mode buttons and CurrentStaff.
         /// </summary>
-        MelodyEditMainForm ParentMainForm;
+        MelodyEditMainForm ParentEditForm;
         Bitmap LinesBitmap;
         NoteLines Lines;
         private PictureBox pictureBoxLines;
@@ -37,7 +37,7 @@ namespace Guitar
 
         public INoteLinesForm(MelodyEditMainForm tParent)
         {
-            ParentMainForm = tParent;
+            ParentEditForm = tParent;
             InitializeComponent();
             Lines = new NoteLines(pictureBoxLines.Width, pictureBoxLines.Height);
             // Called directly so that LinesBitmap exists and the staff offsets are set before the
@@ -70,9 +70,9 @@ namespace Guitar
             gBMP.Clear(Color.White);
             Lines.DrawToBMP(gBMP);
 
-            Melody melody = ParentMainForm.ParentMainForm.CurrentMelody;
+            Melody melody = ParentEditForm.ParentMainForm.CurrentMelody;
             for (int i = 0; i < melody.notes.Count; i++)
-                if(melody.notes[i].CaptureStaff == ParentMainForm.CurrentStaff)
+                if(melody.notes[i].CaptureStaff == ParentEditForm.CurrentStaff)
                     Lines.DrawNote(gBMP, melody.notes[i], Color.Black);
 
             this.Text = IMusicCommon.MusicCommon.MidiNoteToName(LastMidiNote);
@@ -84,13 +84,13 @@ namespace Guitar
                 Melody.MelodyNote n = new Melody.MelodyNote();
                 n.MidiNote = LastMidiNote;
                 n.CaptureXpos = LastXpos;
-                n.Divider = ParentMainForm.EditToolbox.Divider;
-                n.Direction = ParentMainForm.EditToolbox.Direction;
+                n.Divider = ParentEditForm.EditToolbox.Divider;
+                n.Direction = ParentEditForm.EditToolbox.Direction;
                 Lines.DrawNote(gBMP, n, Color.Green);
             }
 
             if(NoteForDelete != -1)
-                Lines.DrawNote(gBMP, ParentMainForm.ParentMainForm.CurrentMelody.notes[NoteForDelete], Color.Red);
+                Lines.DrawNote(gBMP, ParentEditForm.ParentMainForm.CurrentMelody.notes[NoteForDelete], Color.Red);
             gBMP.Dispose();
             
             // RotateBar runs from -200 to 200, so the tilt is at most 2 degrees either way; a
@@ -105,7 +105,7 @@ namespace Guitar
         {
             int midinote = Lines.GetMidiNoteAtCursor(e.X, e.Y);
             midinote = CheckModifiers(midinote);
-            int captured = ParentMainForm.ParentMainForm.CurrentMelody.FindCaptureNote(e.X, midinote, ParentMainForm.CurrentStaff);
+            int captured = ParentEditForm.ParentMainForm.CurrentMelody.FindCaptureNote(e.X, midinote, ParentEditForm.CurrentStaff);
             if (midinote != LastMidiNote || LastXpos != e.X)
             {
                 LastMidiNote = midinote;
@@ -114,10 +114,10 @@ namespace Guitar
                 // Over an existing note, or in delete mode, LastMidiNote is zeroed so no green
                 // preview appears; in delete mode the note under the cursor, or -1, becomes the
                 // red one, and in any other mode none is red.
-                if (captured != -1 || ParentMainForm.EditToolbox.btnDel.Checked)
+                if (captured != -1 || ParentEditForm.EditToolbox.btnDel.Checked)
                 {
                     LastMidiNote = 0;
-                    if(ParentMainForm.EditToolbox.btnDel.Checked)
+                    if(ParentEditForm.EditToolbox.btnDel.Checked)
                         NoteForDelete = captured;
                 }
 
@@ -126,13 +126,13 @@ namespace Guitar
 
             // Dragging with the left button held moves the step line found at the cursor's x to
             // that x.
-            if (ParentMainForm.EditToolbox.btnStepMove.Checked)
+            if (ParentEditForm.EditToolbox.btnStepMove.Checked)
             {
-                int capturedLine = ParentMainForm.ParentMainForm.CurrentMelody.FindCaptureStepline(
-                    e.X, ParentMainForm.CurrentStaff);
+                int capturedLine = ParentEditForm.ParentMainForm.CurrentMelody.FindCaptureStepline(
+                    e.X, ParentEditForm.CurrentStaff);
                 if (capturedLine != -1 && e.Button == MouseButtons.Left)
                 {
-                    ParentMainForm.ParentMainForm.CurrentMelody.SetCapturePosX(capturedLine,
+                    ParentEditForm.ParentMainForm.CurrentMelody.SetCapturePosX(capturedLine,
                         e.X);
                     pictureBoxLines.Refresh();
                 }
@@ -145,13 +145,13 @@ namespace Guitar
             midinote = CheckModifiers(midinote);
 
 
-            int captured = ParentMainForm.ParentMainForm.CurrentMelody.FindCaptureNote(e.X, midinote, ParentMainForm.CurrentStaff);
-            if (ParentMainForm.EditToolbox.btnDel.Checked)
+            int captured = ParentEditForm.ParentMainForm.CurrentMelody.FindCaptureNote(e.X, midinote, ParentEditForm.CurrentStaff);
+            if (ParentEditForm.EditToolbox.btnDel.Checked)
             {
                 // NoteForDelete is cleared because the removal shifts the indices that follow it.
                 if (captured != -1)
                 {
-                    ParentMainForm.ParentMainForm.CurrentMelody.notes.RemoveAt(captured);
+                    ParentEditForm.ParentMainForm.CurrentMelody.notes.RemoveAt(captured);
                     NoteForDelete = -1;
                 }
             }
@@ -159,8 +159,8 @@ namespace Guitar
             {
                 // Runs only where no note is captured. Codes below 1001 cover plain notes and the
                 // btnTactLine code 1000, while the step codes 1001 and 1002 are not added here.
-                ParentMainForm.ParentMainForm.CurrentMelody.AddNote(midinote, ParentMainForm.EditToolbox.Divider, e.X, 0, 0,
-                    ParentMainForm.EditToolbox.Direction, 0, ParentMainForm.CurrentStaff);
+                ParentEditForm.ParentMainForm.CurrentMelody.AddNote(midinote, ParentEditForm.EditToolbox.Divider, e.X, 0, 0,
+                    ParentEditForm.EditToolbox.Direction, 0, ParentEditForm.CurrentStaff);
             }
             pictureBoxLines.Refresh();
         }
@@ -170,11 +170,11 @@ namespace Guitar
             switch (e.KeyValue)
             {
                 case (int)Keys.PageUp:
-                    ParentMainForm.btnStaffDown_Click(null, null);
+                    ParentEditForm.btnStaffDown_Click(null, null);
                     e.Handled = true;
                     break;
                 case (int)Keys.PageDown:
-                    ParentMainForm.btnStaffUp_Click(null, null);
+                    ParentEditForm.btnStaffUp_Click(null, null);
                     e.Handled = true;
                     break;
             }
@@ -185,7 +185,7 @@ namespace Guitar
         /// </summary>
         private void INoteLinesForm_FormClosed(object sender, FormClosedEventArgs e)
         {
-            ParentMainForm.Close();
+            ParentEditForm.Close();
         }
 
         /// <summary>
@@ -195,17 +195,17 @@ namespace Guitar
         /// </summary>
         public int CheckModifiers(int midinote)
         {
-            if (ParentMainForm.EditToolbox.btnTactLine.Checked)
+            if (ParentEditForm.EditToolbox.btnTactLine.Checked)
                 return 1000;
-            else if (ParentMainForm.EditToolbox.btnStep1.Checked)
+            else if (ParentEditForm.EditToolbox.btnStep1.Checked)
                 return 1001;
-            else if (ParentMainForm.EditToolbox.btnStepMove.Checked)
+            else if (ParentEditForm.EditToolbox.btnStepMove.Checked)
                 return 1001;
-            else if (ParentMainForm.EditToolbox.btnStep2.Checked)
+            else if (ParentEditForm.EditToolbox.btnStep2.Checked)
                 return 1002;
             else
             {
-                if (ParentMainForm.EditToolbox.btnDiez.Checked)
+                if (ParentEditForm.EditToolbox.btnDiez.Checked)
                 {
                     if (MusicCommon.MidiNoteModifier(midinote + 1) == "#")
                         return midinote + 1;
