@@ -50,7 +50,7 @@ namespace Guitar
 
         private void TransparencyBar_ValueChanged(object sender, EventArgs e)
         {
-            NoteLines.Opacity = (double)(TransparencyBar.Value/100f);
+            NoteLines.Opacity = TransparencyBar.Value/100f;
         }
 
         public void btnStaffUp_Click(object sender, EventArgs e)

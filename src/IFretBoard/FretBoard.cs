@@ -82,8 +82,6 @@ namespace IFretBoard
             //strings
             for (int tstring = 0; tstring < NumStrings; tstring++)
             {
-                float StringInterval = FretBoardHeight / (NumStrings * 2);
-
                 pStringPen.Width = tstring / 1.5f;
                 pStringPen.Color = clShadow;
                 gBMP.DrawLine(pStringPen, offsX + 0, GetStringYPos(tstring) - 2, offsX + FretBoardWidth, GetStringYPos(tstring) - 2);

@@ -52,8 +52,7 @@ namespace IMelody
             using (StreamReader sr = new StreamReader(tFile))
             {
                 string json = sr.ReadToEnd();
-                Melody obj = Newtonsoft.Json.JsonConvert.DeserializeObject<Melody>(json);
-                return obj;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<Melody>(json);
             }
         }
 
@@ -336,7 +335,7 @@ namespace IMelody
                 if (startTime != (int)startTime)
                     tnote.MidiNote = 1002;
                 notes.Add(tnote);
-                startTime = (float)(startTime + dividerstep);
+                startTime = startTime + dividerstep;
             }
         }
 

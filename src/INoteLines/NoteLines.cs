@@ -22,7 +22,6 @@ namespace INoteLines
 		public void DrawToBMP(Graphics gBMP)
 		{
 			gBMP.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-			float lineStep = GetLineStep();
 			gBMP.FillRectangle(brWhite, offsX, offsY, Width, Height);
 
 			for(float i = -2; i <= 2; i++) {
@@ -149,8 +148,7 @@ namespace INoteLines
 		public float GetLineStep()
 		{
 			int LineCount = (int)(Math.Abs(MaxLineOffs) + Math.Abs(MinLineOffs) + 1.0f);
-			float LineStep = Height/LineCount;
-			return LineStep;
+			return Height/LineCount;
 		}
 		public float GetLinePos(float LineNum)
 		{

@@ -22,7 +22,7 @@ namespace ITabs
             int space = sizeY / 6;
             Font fn = new Font("Arial", fnsize);
             // zstring 1 is the top line; the text is lifted 10 pixels so it sits over its line.
-            gBMP.DrawString(str, fn, br, (float)(offsX + posX), (float)(offsY + (zstring - 1) * space - 10));
+            gBMP.DrawString(str, fn, br, offsX + posX, offsY + (zstring - 1) * space - 10);
             fn.Dispose();
         }
 
