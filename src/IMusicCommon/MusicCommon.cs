@@ -1,7 +1,7 @@
 /*
  * Converts note numbers to names, sharp marks and staff positions by indexing 12-entry tables with
  * the note number modulo 12. Staff positions count half-line steps from the reference note
- * midinoteZerro, skipping sharps, and LinePositionToMidiNote inverts MidiNoteToLinePosition.
+ * midinoteZero, skipping sharps, and LinePositionToMidiNote inverts MidiNoteToLinePosition.
  */
 namespace IMusicCommon
 {
@@ -10,7 +10,7 @@ namespace IMusicCommon
         private static string[] NoteNamesRu = { "Do", "Do#", "Re", "Re#", "Mi", "Fa", "Fa#", "Sol", "Sol#", "La", "La#", "Si" };
         private static string[] NoteNamesEn = { "C", "C#", "D", "D#", "E", "F", "F#", "G", "G#", "A", "A#", "B" };
         private static string[] Modifiers = { "", "#", "", "#", "", "", "#", "", "#", "", "#", "" };
-        private static float midinoteZerro = 59;
+        private static float midinoteZero = 59;
         
         public static string MidiNoteToName(int midinote, string lang = "RU")
         {
@@ -37,10 +37,10 @@ namespace IMusicCommon
             float res = 0;
             if (MidiNoteModifier(midinote, "EN") == "#")
                 midinote -= 1;
-            for (float i = midinoteZerro; i < midinote; i++)
+            for (float i = midinoteZero; i < midinote; i++)
                 if (MidiNoteModifier((int)i, "EN") != "#")
                     res -= 0.5f;
-            for (float i = midinote; i < midinoteZerro; i++)
+            for (float i = midinote; i < midinoteZero; i++)
                 if (MidiNoteModifier((int)i, "EN") != "#")
                     res += 0.5f;
 
@@ -54,7 +54,7 @@ namespace IMusicCommon
          /// </summary>
          public static int LinePositionToMidiNote(float linepos)
         {
-            int res = (int)midinoteZerro;
+            int res = (int)midinoteZero;
             for (float i = 0; i < linepos; i+=0.5f)
             {
                 res--;

@@ -17,12 +17,12 @@ namespace ITabs
         }
 
         public void DrawTab(Graphics gBMP, float sizeX, int sizeY, float offsX, int offsY,
-            int posX, int zstring, string str, Brush br, int fnsize = 12)
+            int posX, int gstring, string str, Brush br, int fnsize = 12)
         { 
             int space = sizeY / 6;
             Font fn = new Font("Arial", fnsize);
-            // zstring 1 is the top line; the text is lifted 10 pixels so it sits over its line.
-            gBMP.DrawString(str, fn, br, offsX + posX, offsY + (zstring - 1) * space - 10);
+            // gstring 1 is the top line; the text is lifted 10 pixels so it sits over its line.
+            gBMP.DrawString(str, fn, br, offsX + posX, offsY + (gstring - 1) * space - 10);
             fn.Dispose();
         }
 
