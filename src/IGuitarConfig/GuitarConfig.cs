@@ -30,16 +30,16 @@ namespace IGuitarConfig
 
         public int GetMinFret(int midinote)
         {
-            int minfret = GuitarNotes.Length;
+            int minfretidx = GuitarNotes.Length;
 
             for (int i = 0; i < GuitarNotes.Length; i++)
             {
                 if (GuitarNotes[i].MidiNoteNumber == midinote) //find the note
-                    if (minfret == GuitarNotes.Length || GuitarNotes[i].GuitarFret < GuitarNotes[minfret].GuitarFret)
-                        minfret = i;
+                    if (minfretidx == GuitarNotes.Length || GuitarNotes[i].GuitarFret < GuitarNotes[minfretidx].GuitarFret)
+                        minfretidx = i;
             }
 
-            return minfret;
+            return minfretidx;
         }
 
         public void FillAllFretsForNote(int midinote, int maxfret = 99)

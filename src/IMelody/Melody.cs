@@ -232,10 +232,10 @@ namespace IMelody
         public void Sort()
         {
             // Bubble Sort, nach einem Parameter
-            int flag = 1;
-            while (flag == 1)
+            int swapped = 1;
+            while (swapped == 1)
             {
-                flag = 0;
+                swapped = 0;
                 for (int i = 0; i < notes.Count - 1; i++)
                 {
                     // The key joins staff and X: staff 2 at X 340 gives 200340, so the order holds
@@ -246,7 +246,7 @@ namespace IMelody
                         MelodyNote x = notes[i];
                         notes[i] = notes[i + 1];
                         notes[i + 1] = x;
-                        flag = 1;
+                        swapped = 1;
                     }
                 }
             }
