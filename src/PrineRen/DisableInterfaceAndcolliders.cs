@@ -46,7 +46,7 @@ namespace PrineRen
             if (!maglatch.HasAttachmentsOnIt())
             {
                 // This runs on every frame while the latch mount is empty, so any magazine
-                // inserted then is ejected on melronex Update.
+                // inserted then is ejected on the next Update.
                 gun.EjectMag();
 
             }

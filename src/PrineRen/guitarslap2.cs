@@ -1,5 +1,5 @@
 /*
- * Plays melronex note of a scripted tune whenever something enters this trigger. Four hold objects
+ * Plays the next note of a scripted tune whenever something enters this trigger. Four hold objects
  * choose which note list is followed: any hold tipped past 45 degrees steps through its notesN
  * array, moving the foregrip along Z to the note's index and playing the clip at that index. With
  * all four upright, clips[0] plays and the tune restarts.
