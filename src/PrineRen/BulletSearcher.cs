@@ -42,7 +42,7 @@ namespace PrineRen
 			}
 			
 			var ray = new Ray(projectile.transform.position, projectile.transform.forward);
-			if (Physics.Raycast(ray, out var result, Range, (int) RaycastHitMask))
+			if (Physics.Raycast(ray, out var result, Range, RaycastHitMask))
 			{
 				if (result.collider.gameObject.name == "Geo_Head")
 				{
@@ -69,19 +69,18 @@ namespace PrineRen
 		/// type has no display data. It returns the unnormalised vector from the projectile to that
 		/// point.
 		/// </summary>
-		private Vector3 GetZeroDirection(FVRFireArm fvrfireArm, BallisticProjectile projectile ,float distance)
+		private Vector3 GetZeroDirection(FVRFireArm fireArm, BallisticProjectile projectile ,float distance)
 		{
-			var weaponType = fvrfireArm.RoundType;
-			var bulletDropVector = 0f;
-			if (AM.SRoundDisplayDataDic.ContainsKey(weaponType))
+			var roundType = fireArm.RoundType;
+			var bulletDrop = 0f;
+			if (AM.SRoundDisplayDataDic.ContainsKey(roundType))
 			{
-				var renderData = AM.SRoundDisplayDataDic[weaponType];
-				bulletDropVector = renderData.BulletDropCurve.Evaluate(distance * 0.001f);
+				var displayData = AM.SRoundDisplayDataDic[roundType];
+				bulletDrop = displayData.BulletDropCurve.Evaluate(distance * 0.001f);
 			}
 			
-			var targetPos = fvrfireArm.MuzzlePos.position + fvrfireArm.GetMuzzle().forward * distance + Vector3.up * bulletDropVector;
-			var aimDirection =  targetPos - projectile.transform.position;
-			return aimDirection;
+			var targetPos = fireArm.MuzzlePos.position + fireArm.GetMuzzle().forward * distance + Vector3.up * bulletDrop;
+			return targetPos - projectile.transform.position;
 		}
 	}
 }
