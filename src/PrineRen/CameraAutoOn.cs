@@ -63,9 +63,9 @@ namespace PrineRen
 		public float Speed()
 		{
 			// calculate the speed from last frame
-			var vector3 = transform.position;
-			_speed = Vector3.Magnitude(vector3 - _lastBulletPosition) / Time.fixedDeltaTime;
-			_lastBulletPosition = vector3;
+			var position = transform.position;
+			_speed = Vector3.Magnitude(position - _lastBulletPosition) / Time.fixedDeltaTime;
+			_lastBulletPosition = position;
 			return _speed;
 		}
 		
