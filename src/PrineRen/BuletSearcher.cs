@@ -2,8 +2,8 @@
  * Each frame, finds a BallisticProjectile in the scene and casts a ray along its flight up to 2000
  * units. If the ray hits an object named "Geo_Head", it slows time almost to a stop and attaches a
  * camera prefab to the projectile. The spawned flag mirrors whether that camera still exists, so a
- * new one is spawned only after the last is destroyed, and timeb keeps spawns at least one second
- * apart.
+ * new one is spawned only after the last is destroyed, and timeSinceSpawn keeps spawns at least one
+ * second apart.
  */
 using BepInEx;
 using UnityEngine;
@@ -14,14 +14,14 @@ using Valve.VR;
 namespace PrineRen
 {
 	public class BuletSearcher : MonoBehaviour {
-		private BallisticProjectile boolet;
+		private BallisticProjectile projectile;
 		private bool spawned = false;
 		public GameObject booletcam;
-		GameObject bullet, bc;
+		GameObject bullet, bulletCam;
 		RaycastHit hit;
 		Ray ray;
 		public LayerMask mask;
-		private float timeb = 1;
+		private float timeSinceSpawn = 1;
 		// Use this for initialization
 		void Awake () {
 			
@@ -31,12 +31,12 @@ namespace PrineRen
 			
 		}
 		void Update () {
-			timeb += Time.deltaTime;
-			boolet = GameObject.FindObjectOfType<BallisticProjectile> ();
-			if (boolet != null){
-				bullet = boolet.gameObject;}
+			timeSinceSpawn += Time.deltaTime;
+			projectile = GameObject.FindObjectOfType<BallisticProjectile> ();
+			if (projectile != null){
+				bullet = projectile.gameObject;}
 			if (bullet != null & spawned == false) {
-				if (timeb >= 1) {
+				if (timeSinceSpawn >= 1) {
 				ray = new Ray (bullet.transform.position, bullet.transform.forward);
 
 				if (Physics.Raycast (ray, out hit, 2000, mask)) {
@@ -45,10 +45,10 @@ namespace PrineRen
 						// physics step is scaled to match the headset's refresh rate.
 						Time.timeScale = Mathf.Clamp (0.0001f, 0.0001f, 1f);
 						Time.fixedDeltaTime = Time.timeScale / SteamVR.instance.hmd_DisplayFrequency;
-						bc = Instantiate (booletcam, bullet.transform.localPosition, Quaternion.identity);
-						bc.transform.parent = bullet.transform;
-						bc.transform.localEulerAngles = new Vector3 (0, 0, 0);
-						timeb = 0f;
+						bulletCam = Instantiate (booletcam, bullet.transform.localPosition, Quaternion.identity);
+						bulletCam.transform.parent = bullet.transform;
+						bulletCam.transform.localEulerAngles = new Vector3 (0, 0, 0);
+						timeSinceSpawn = 0f;
 
 
 
@@ -56,10 +56,10 @@ namespace PrineRen
 						}
 					}
 				}
-			if (bc == null) {
+			if (bulletCam == null) {
 				spawned = false;
 			}
-			if (bc != null) {
+			if (bulletCam != null) {
 				spawned = true;
 			}
 			}
