@@ -136,7 +136,7 @@ namespace MelroNex
             transform.rotation = rotation * transform.rotation;
         }
 
-        public void DoUpdate(float gravity, float energeDecay, float mass, float stiffness, float airFriction, float gRadius, float radiusScale,
+        public void DoUpdate(float gravity, float energyDecay, float mass, float stiffness, float airFriction, float gRadius, float radiusScale,
             Vector3 rotAxis, float maxAngle, Vector3 boneAxis,
             Vector3 force,
             Vector3 globalVelocityScale, bool selfCollision, PhysicalBoneBase[] bone,
@@ -176,14 +176,14 @@ namespace MelroNex
                 float dtdt = dt * dt;
                 var dif = (bonePos - tmpBPos);
 
-                Vector3 VEo = dif / dt;//現在速度
+                Vector3 velocity = dif / dt;//現在速度
                 Vector3 force2 = rot * (boneAxis * stiffness);
-                force2 += -VEo * airFriction;
+                force2 += -velocity * airFriction;
 
-                if (energeDecay != prevEnergeDecay)
+                if (energyDecay != prevEnergeDecay)
                 {
-                    energeValue = Mathf.Pow(energeDecay, (float)deep);
-                    prevEnergeDecay = energeDecay;
+                    energeValue = Mathf.Pow(energyDecay, deep);
+                    prevEnergeDecay = energyDecay;
                 }
 
                 dif *= energeValue;
@@ -217,7 +217,7 @@ namespace MelroNex
                     {
                         Vector3 nForce2 = pBPos - position2;
                         Vector3 projectOntoXZ = (Vector3.Dot(nForce2, oriVec) / Vector3.Dot(oriVec, oriVec)) * oriVec;
-                        Vector3 projectOntoY = (pBPos - (projectOntoXZ + position2)).normalized * (projectOntoXZ.magnitude * Mathf.Tan((Mathf.PI / 180) * maxAngle));
+                        Vector3 projectOntoY = (pBPos - (projectOntoXZ + position2)).normalized * (projectOntoXZ.magnitude * Mathf.Tan(Mathf.Deg2Rad * maxAngle));
                         pBPos = projectOntoY + (projectOntoXZ + position2);
                         if (angle > 90)
                         {
