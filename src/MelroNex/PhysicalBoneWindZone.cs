@@ -151,8 +151,7 @@ namespace MelroNex
 				var dist = Vector3.Distance (this.transform.position, target.position);
 				if (dist > this.radius)
 					return Vector3.zero;
-				var force = (target.position - this.transform.position).normalized * windForce * (1 - dist / this.radius);
-				return force;
+				return (target.position - this.transform.position).normalized * windForce * (1 - dist / this.radius);
 			}
 		}
 
