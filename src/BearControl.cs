@@ -15,7 +15,7 @@ public class BearControl : MonoBehaviour
 
 	private Vector3 prevPos;
 	private Vector3 v = Vector3.zero;
-	private bool cached = false;
+	private bool dragging = false;
 	private float g = -5f;
 	
 	
@@ -64,7 +64,7 @@ public class BearControl : MonoBehaviour
 			RaycastHit hit;
 			if( bearCollider.Raycast( mouseRay, out hit, 100 ) )
 			{
-				cached = true;
+				dragging = true;
 				
 				rigi.useGravity = false;
 				
@@ -72,7 +72,7 @@ public class BearControl : MonoBehaviour
 		}
 
 		if (Input.GetMouseButtonUp (0)) {
-			cached = false;
+			dragging = false;
 			rigi.useGravity = true;
 		}
 	}

@@ -11,7 +11,7 @@ public class RopeController : MonoBehaviour {
 
 	private Ray mouseRay;
 	
-	private bool cached = false;
+	private bool dragging = false;
 	
 	private Vector3 pos = Vector3.zero;
 	private Vector3 prevPos = Vector3.zero;
@@ -33,18 +33,18 @@ public class RopeController : MonoBehaviour {
 		{
 			if( ropeCollider.Raycast( mouseRay, out hit, 100 ) )
 			{
-				cached = true;
+				dragging = true;
 			}
 		}
 		
 
 		if (Input.GetMouseButtonUp (0)) {
-			cached = false;
+			dragging = false;
 			prevPos = Vector3.zero;
 			pos = Vector3.zero;
 		}
 		
-		if( cached )
+		if( dragging )
 		{
 			if( planeCollider.Raycast( mouseRay, out hit, 100 ) )
 			{
