@@ -22,7 +22,7 @@ public class Demo02Camera : MonoBehaviour
     
     private float rotateSpeed = 2;
     
-    private float[] distanseArray = {0.8f,0.6f,0.4f,0.2f};
+    private float[] distanceArray = {0.8f,0.6f,0.4f,0.2f};
     
     private Vector3 forward;
 
