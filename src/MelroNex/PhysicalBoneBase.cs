@@ -30,9 +30,9 @@ namespace MelroNex
 
         public int contactColliderCount = 0;
 
-        protected float energeValue;//energeDecayとdeepを参照し動的に値を計算　計算回数を減らすことで速度向上
+        protected float energyValue;//energyDecayとdeepを参照し動的に値を計算　計算回数を減らすことで速度向上
 
-        protected float prevEnergeDecay;
+        protected float prevEnergyDecay;
         //前frameのエナジー減衰具合
 
         public readonly int deep;//木構造の深さ(親子の深さ)
@@ -180,13 +180,13 @@ namespace MelroNex
                 Vector3 force2 = rot * (boneAxis * stiffness);
                 force2 += -velocity * airFriction;
 
-                if (energyDecay != prevEnergeDecay)
+                if (energyDecay != prevEnergyDecay)
                 {
-                    energeValue = Mathf.Pow(energyDecay, deep);
-                    prevEnergeDecay = energyDecay;
+                    energyValue = Mathf.Pow(energyDecay, deep);
+                    prevEnergyDecay = energyDecay;
                 }
 
-                dif *= energeValue;
+                dif *= energyValue;
                 force2 += new Vector3(0, -gravity, 0);
                 force2 += force;
 
