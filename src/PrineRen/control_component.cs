@@ -10,7 +10,7 @@ namespace PrineRen
 
         public GameObject Rot;
 
-        private bool wasUnder45;
+        private bool is45;
 
         public bool changed;
 
@@ -18,18 +18,18 @@ namespace PrineRen
         {
             if (Rot.transform.localEulerAngles.x > 45f)
             {
-                wasUnder45 = true;
+                is45 = true;
             }
 
             if (Rot.transform.localEulerAngles.x < 45f)
             {
-                wasUnder45 = false;
+                is45 = false;
             }
         }
 
         private void over45()
         {
-            if (wasUnder45)
+            if (is45)
             {
                 Comp.SetActive(false);
                 Comp2.SetActive(true);
@@ -37,12 +37,12 @@ namespace PrineRen
                 changed = false;
             }
 
-            wasUnder45 = false;
+            is45 = false;
         }
 
         private void under45()
         {
-            if (!wasUnder45)
+            if (!is45)
             {
                 Comp2.SetActive(false);
                 Comp.SetActive(true);
@@ -50,7 +50,7 @@ namespace PrineRen
                 changed = false;
             }
 
-            wasUnder45 = true;
+            is45 = true;
         }
 
         private void Update()
