@@ -10,7 +10,6 @@ using IGuitarConfig;
 using IFretBoard;
 using INoteLines;
 using ITabs;
-using IMusicCommon;
 using NAudio.Midi;
 
 namespace Guitar
